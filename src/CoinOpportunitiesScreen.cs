@@ -1,0 +1,7 @@
+using UnityEngine;
+
+
+public class CoinOpportunitiesScreen : UIScreenManager.UIScreen {
+    [SerializeField]
+    GameObject blackBG;
+}

@@ -1,0 +1,5 @@
+public enum ETagType {
+	Obstacles = 0,
+	Props = 1,
+	Ground = 2
+}

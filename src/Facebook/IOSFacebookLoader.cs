@@ -1,0 +1,20 @@
+using UnityEngine;
+using FB;
+
+namespace Facebook
+{
+	public class IOSFacebookLoader : CompiledFacebookLoader
+	{
+		public IOSFacebookLoader ()
+		{
+
+		}
+
+		override protected IFacebook fb
+		{
+			get{
+				return FBComponentFactory.GetComponent<IOSFacebook>();
+			}
+		}
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class LoadingScreen : UIScreenManager.UIScreen {
+
+    public override void OnBack() {
+       
+    }
+}

@@ -1,0 +1,60 @@
+using System.Collections.Generic;
+using System.Text;
+
+namespace PluginObject.FacebookHelper {
+	public class APIField {
+
+		private int limit;
+		private List<APIField> apis;
+		private string name = string.Empty;
+
+		public APIField(string name = "") {
+			this.name = name;
+			apis = new List<APIField>();
+		}
+
+		public APIField addLimit(int limit) {
+			this.limit = limit;
+			return this;
+		}
+
+		public void removeLimit() {
+			limit = 0;
+		}
+
+		public APIField addAPIField(string fieldName) {
+			APIField field = new APIField(fieldName);
+			apis.Add(field);
+			return field;
+		}
+
+		public void removeAPIField(int idx) {
+			apis.RemoveAt(idx);
+		}
+
+		public override string ToString() {
+			StringBuilder sb = new StringBuilder();
+			if(name != string.Empty) {
+				sb.Append(name);
+			}
+			if(limit != 0) {
+				sb.Append(".limit(").Append(limit.ToString()).Append(")");
+			}
+			if(apis.Count > 0) {
+				if(name != string.Empty) {
+					sb.Append(".fields(");
+				}
+				for(int i = 0; i < apis.Count; i++) {
+					sb.Append(apis[i].ToString());
+					if(i < apis.Count - 1) {
+						sb.Append(",");
+					}
+				}
+				if(name != string.Empty) {
+					sb.Append(")");
+				}
+			}
+			return sb.ToString();
+		}
+	}
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class PluginStarter : MonoBehaviour {
+
+	void Start() {
+
+		DontDestroyOnLoad(gameObject);
+	}
+
+	void Update() {
+		GameData.Instance.SessionTime += Time.deltaTime;
+	}
+}

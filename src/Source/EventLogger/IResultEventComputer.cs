@@ -1,0 +1,7 @@
+namespace Source.EventLogger
+{
+	public interface IResultEventComputer
+	{
+		void LogEvent(int parameter);
+	}
+}

@@ -1,0 +1,25 @@
+using System;
+using UnityEngine;
+
+// Attaching this script to a UI element makes it an equipment slot
+// Whatever you assign to this slot will be possible to equip.
+
+[AddComponentMenu("NGUI/Examples/UI Equipment Slot")]
+public class UIEquipmentSlot : UIItemSlot
+{
+    public InvEquipment equipment;
+    public InvBaseItem.Slot slot;
+
+    protected override InvGameItem observedItem
+    {
+        get
+        {
+            return (equipment != null) ? equipment.GetItem(slot) : null;
+        }
+    }
+
+    protected override InvGameItem Replace(InvGameItem item)
+    {
+        return (equipment != null) ? equipment.Replace(slot, item) : item;
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class UILoadingScreen : UIScreenManager.UIScreen
+{
+	void Start () {
+
+	}
+
+	void Update () {
+
+	}
+}
