@@ -156,7 +156,7 @@ public class FacebookGameHandler : MonoBehaviour
 		{
 			gameData.PlayerInvitedFriends();
 			gameData.AddCoins(150);
-			VelrivexGames.MusicManager.SoundManager.GetInstance().PlayPickUpCoins();
+			SoundManager.GetInstance().PlayPickUpCoins();
 		}
 
 		FacebookObjectAdapter.Instance.InviteFriends();
@@ -245,9 +245,9 @@ public class FacebookGameHandler : MonoBehaviour
 	private void DisplayRewardNotice()
 	{
 		// The pickup sound is requested three times before the LikeReward screen is shown.
-		VelrivexGames.MusicManager.SoundManager.GetInstance().PlayPickUpCoins();
-		VelrivexGames.MusicManager.SoundManager.GetInstance().PlayPickUpCoins();
-		VelrivexGames.MusicManager.SoundManager.GetInstance().PlayPickUpCoins();
+		SoundManager.GetInstance().PlayPickUpCoins();
+		SoundManager.GetInstance().PlayPickUpCoins();
+		SoundManager.GetInstance().PlayPickUpCoins();
 
 		UIScreenManager.Instance.Show("LikeReward");
 	}

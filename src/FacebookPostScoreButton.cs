@@ -50,7 +50,7 @@ public class FacebookPostScoreButton : MonoBehaviour
 			// so repeat presses add nothing.
 			gameData.AddCoins(300);
 			gameData.SetNoHighScoreToPost();
-			VelrivexGames.MusicManager.SoundManager.GetInstance().PlayPickUpCoins();
+			SoundManager.GetInstance().PlayPickUpCoins();
 		}
 	}
 }

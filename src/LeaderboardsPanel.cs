@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-using NewBossClasses;
 
 /// <summary>
 /// This class handles a leaderboards panel for retrieving said leaderboard, and

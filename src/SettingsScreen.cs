@@ -37,8 +37,8 @@ public class SettingsScreen : UIScreenManager.UIScreen
 	{
 		base.Start();
 
-		musicSlider.value = VelrivexGames.MusicManager.SoundManager.GetInstance().GetMusicVolume();
-		sfxSlider.value = VelrivexGames.MusicManager.SoundManager.GetInstance().GetSfxVolume();
+		musicSlider.value = SoundManager.GetInstance().GetMusicVolume();
+		sfxSlider.value = SoundManager.GetInstance().GetSfxVolume();
 	}
 
 	/// <summary>
@@ -153,7 +153,7 @@ public class SettingsScreen : UIScreenManager.UIScreen
 	/// </summary>
 	public void ChangeMusicVolume()
 	{
-		VelrivexGames.MusicManager.SoundManager.GetInstance().MusicVolumeChange(musicSlider.value);
+		SoundManager.GetInstance().MusicVolumeChange(musicSlider.value);
 	}
 
 	/// <summary>
@@ -161,7 +161,7 @@ public class SettingsScreen : UIScreenManager.UIScreen
 	/// </summary>
 	public void ChangeSfxVolume()
 	{
-		VelrivexGames.MusicManager.SoundManager.GetInstance().SfxVolumeChange(sfxSlider.value);
+		SoundManager.GetInstance().SfxVolumeChange(sfxSlider.value);
 	}
 
 	public void AddCoins()

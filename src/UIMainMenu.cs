@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class UIMainMenu : UIScreenManager.UIScreen
+public class UIMainMenu : UIScreen
 {
 	
 	private static bool onFirstVisit = true;

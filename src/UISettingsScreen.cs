@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class UISettingsScreen : UIScreenManager.UIScreen 
+public class UISettingsScreen : UIScreen 
 {
 	[SerializeField] UISlider sfxSlider, musicSlider;
 

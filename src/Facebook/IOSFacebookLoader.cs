@@ -1,5 +1,4 @@
 using UnityEngine;
-using FB;
 
 namespace Facebook
 {

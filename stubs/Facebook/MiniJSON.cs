@@ -1,0 +1,35 @@
+// Stand-in for the JSON reader that ships with the Facebook SDK: System.Text.Json does the parsing.
+// Objects become Dictionary<string, object>, arrays List<object>, numbers long or double; bad input gives null.
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json;
+
+namespace Facebook.MiniJSON
+{
+	public static class Json
+	{
+		public static object Deserialize(string json)
+		{
+			if (json == null) return null;
+			try
+			{
+				using (var doc = JsonDocument.Parse(json)) return Convert(doc.RootElement);
+			}
+			catch (JsonException) { return null; }
+		}
+
+		static object Convert(JsonElement e)
+		{
+			switch (e.ValueKind)
+			{
+				case JsonValueKind.Object: return e.EnumerateObject().GroupBy(p => p.Name).ToDictionary(g => g.Key, g => Convert(g.Last().Value));
+				case JsonValueKind.Array: return e.EnumerateArray().Select(Convert).ToList();
+				case JsonValueKind.String: return e.GetString();
+				case JsonValueKind.Number: long l; return e.TryGetInt64(out l) ? (object)l : e.GetDouble();
+				case JsonValueKind.True: return true;
+				case JsonValueKind.False: return false;
+				default: return null;
+			}
+		}
+	}
+}
