@@ -77,7 +77,9 @@ public class ItemSpawnerManager : MonoBehaviour {
         public bool IsSpawned { get; set; }
     }
     public void DisableSpawnItem() {
+        spawnItemAllowed = false;
     }
     public void EnableSpawnItems() {
+        spawnItemAllowed = true;
     }
 }

@@ -138,6 +138,14 @@ public class LeaderboardsHandler : MonoBehaviour
 
     public void UpdatePlayerScore()
     {
+        if (FacebookGameHandler.Instance.IsLoggedIn)
+            PlayerScore = PlayerPrefs.GetInt("HighScore/" + FB.UserId, 0);
+        else if (PlayerPrefs.GetString("LastFBUser", string.Empty) != string.Empty)
+            PlayerScore = PlayerPrefs.GetInt("HighScore/" + PlayerPrefs.GetString("LastFBUser"), 0);
+        else
+            PlayerScore = GameData.Instance.HighScore;
+
+        UIDataManager.Instance.ChangeValue("HighScore", PlayerScore.ToString());
     }
 
     public void PostScore(int score)

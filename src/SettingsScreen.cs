@@ -53,6 +53,12 @@ public class SettingsScreen : UIScreenManager.UIScreen
 		
 		ShowMainSubScreen();
 
+		if (FacebookGameHandler.Instance != null)
+		{
+			FacebookGameHandler.Instance.OnLogin = OnLogin;
+			FacebookGameHandler.Instance.OnLogout = OnLogout;
+		}
+
 		// IsLoggedIn also requires FBUser, so OnLogin can read the user's names without a null
 		// check on FBUser.
 		if (FacebookGameHandler.Instance != null && FacebookGameHandler.Instance.IsLoggedIn)
