@@ -152,7 +152,9 @@ namespace UnityEngine
 			object result;
 			try
 			{
-				result = method.Invoke(target, parameters.Length == 0 ? null : new[] { value ?? DefaultOf(parameters[0].ParameterType) });
+				var type = parameters.Length == 0 ? null : parameters[0].ParameterType;
+				if (value is string && type != null && type != typeof(string) && type.IsPrimitive) value = Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
+				result = method.Invoke(target, type == null ? null : new[] { value ?? DefaultOf(type) });
 			}
 			catch (TargetInvocationException e)
 			{

@@ -1,0 +1,148 @@
+// The host: plays the engine's part. It starts the game and carries out one typed command at a time.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+
+public class Host
+{
+	public const float FrameTime = 1f / 60f;
+	static LeaderboardServer server;
+
+	// A fresh engine, the saved progress of the file (null: none), the scenes registered and the first one loaded.
+	public Host(string prefsFile)
+	{
+		Engine.Reset();
+		PlayerPrefs.Open(prefsFile);
+		if (server == null)
+		{
+			server = new LeaderboardServer();
+			server.Start();
+			if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("http_proxy")))
+				Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + server.Port);
+		}
+		Scenes.Register();
+		Engine.LoadNow(Scenes.First, false);
+	}
+
+	public bool Quit { get { return Engine.quitRequested; } }
+
+	public void Frames(int count)
+	{
+		for (int i = 0; i < count && !Engine.quitRequested; i++)
+		{
+			Engine.Tick(FrameTime);
+			Input.ClearFrame();
+		}
+	}
+
+	static readonly Dictionary<string, Vector2> Directions = new Dictionary<string, Vector2> {
+		{ "left", new Vector2(-1, 0) }, { "right", new Vector2(1, 0) }, { "up", new Vector2(0, 1) }, { "down", new Vector2(0, -1) } };
+
+	// Carries out one command line; says why when it cannot.
+	public void Run(string line)
+	{
+		var words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0 || words[0].StartsWith("#")) return;
+		try
+		{
+			switch (words[0])
+			{
+				case "frames": Frames(int.Parse(words[1])); break;
+				case "key": Input.keysDown.Add((KeyCode)Enum.Parse(typeof(KeyCode), words[1])); Frames(1); break;
+				case "swipe": Swipe(Directions[words[1]]); break;
+				case "tap": Find(words[1]).SendMessage(words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null); Frames(1); break;
+				case "slide": Find(words[1]).GetComponent<UISlider>().Set(float.Parse(words[2], CultureInfo.InvariantCulture)); Frames(1); break;
+				case "toggle": Find(words[1]).GetComponent<UIToggle>().Set(words[2] == "on"); Frames(1); break;
+				case "hit": Hit(words[1]); Frames(1); break;
+				case "pickup": Pickup(words[1]); Frames(1); break;
+				case "suspend": Engine.Broadcast("OnApplicationPause", true); Engine.Broadcast("OnApplicationFocus", false); Frames(1); break;
+				case "resume": Engine.Broadcast("OnApplicationPause", false); Engine.Broadcast("OnApplicationFocus", true); Frames(1); break;
+				case "net": Application.internetReachability = words[1] == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; break;
+				case "show": Console.WriteLine(Show()); break;
+				case "quit": Application.Quit(); break;
+				default: Console.WriteLine("unknown command: " + words[0]); break;
+			}
+		}
+		catch (Exception e) when (e is HostException || e is IndexOutOfRangeException || e is FormatException || e is ArgumentException || e is KeyNotFoundException)
+		{
+			Console.WriteLine("cannot: " + line.Trim() + " (" + e.Message + ")");
+		}
+	}
+
+	static GameObject Find(string name)
+	{
+		var go = GameObject.Find(name);
+		if (go == null) throw new HostException("no active object named " + name);
+		return go;
+	}
+
+	// One touch moved across the screen over a few frames; NGUI sends the press to its fall-through object.
+	void Swipe(Vector2 direction)
+	{
+		var start = new Vector2(Screen.width / 2f, Screen.height / 2f);
+		var step = new Vector2(direction.x * Screen.height * 0.15f, direction.y * Screen.height * 0.15f);
+		UICamera.Press();
+		Input.touches.Add(new Touch { phase = TouchPhase.Began, position = start });
+		Frames(1);
+		for (int i = 1; i <= 2; i++)
+		{
+			Input.touches.Add(new Touch { phase = TouchPhase.Moved, position = start + new Vector2(step.x * i, step.y * i), deltaPosition = step });
+			Frames(1);
+			UICamera.Move(step);
+		}
+		Input.touches.Add(new Touch { phase = TouchPhase.Ended, position = start + new Vector2(step.x * 2, step.y * 2) });
+		Frames(1);
+		UICamera.Release();
+	}
+
+	static GameObject Runner()
+	{
+		var gameplay = GameplayManager.Instance;
+		if (gameplay == null || gameplay.PlayerTransform == null) throw new HostException("no run in progress");
+		return gameplay.PlayerTransform.gameObject;
+	}
+
+	// The nearest active collider of that tag, as the physics engine would report the contact.
+	void Hit(string tag)
+	{
+		var runner = Runner();
+		var mine = runner.GetComponent<Collider>();
+		var other = UnityEngine.Object.FindObjectsOfType<Collider>().Where(c => c.tag == tag && c.enabled && c.gameObject != runner)
+			.OrderBy(c => Vector3.Distance(c.transform.position, runner.transform.position)).FirstOrDefault();
+		if (other == null) throw new HostException("no active collider tagged " + tag);
+		var point = other.transform.position;
+		runner.SendMessage("OnCollisionEnter", new Collision { collider = other, contacts = new[] { new ContactPoint { point = point, thisCollider = mine, otherCollider = other } } });
+		foreach (var b in other.GetComponents<MonoBehaviour>())
+			Engine.Invoke(b, "OnCollisionEnter", new Collision { collider = mine, contacts = new[] { new ContactPoint { point = point, thisCollider = other, otherCollider = mine } } });
+	}
+
+	// The runner's collider enters the nearest active item of that tag ahead of it.
+	void Pickup(string tag)
+	{
+		var runner = Runner();
+		float z = runner.transform.position.z;
+		var item = UnityEngine.Object.FindObjectsOfType<ItemCollisonHandler>().Where(i => i.tag == tag && i.transform.position.z >= z - 1f)
+			.OrderBy(i => i.transform.position.z).FirstOrDefault();
+		if (item == null) throw new HostException("no " + tag + " ahead of the runner");
+		foreach (var b in item.GetComponents<MonoBehaviour>()) Engine.Invoke(b, "OnTriggerEnter", runner.GetComponent<Collider>());
+	}
+
+	// The active screens, top first, and every UI value by key.
+	public static string Show()
+	{
+		var manager = UIScreenManager.Instance;
+		if (manager == null) return "screens: (none)";
+		var screens = (IEnumerable<UIScreenManager.UIScreen>)Build.GetField(manager, "activeScreens");
+		var lines = new List<string> { "screens: " + string.Join(", ", screens.Select(s => s.GetScreenName())) };
+		var values = (Dictionary<string, string>)Build.GetField(UIDataManager.Instance, "uiDataDataList");
+		lines.AddRange(values.OrderBy(v => v.Key, StringComparer.Ordinal).Select(v => "  " + v.Key + " = " + v.Value));
+		return string.Join(Environment.NewLine, lines);
+	}
+}
+
+public class HostException : Exception
+{
+	public HostException(string message) : base(message) { }
+}
