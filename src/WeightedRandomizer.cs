@@ -50,7 +50,7 @@ public class WeightedRandomizer
 
             itemWeight -= itemDataList[currentIndex].weight;
 
-        } while (itemWeight > 0 && countNoWeight < itemDataList.Count);
+        } while (itemWeight >= 0 && countNoWeight < itemDataList.Count);
 
 		return itemDataList[currentIndex].id;
 	}

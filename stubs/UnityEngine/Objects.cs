@@ -102,6 +102,8 @@ namespace UnityEngine
 
 		public Component AddComponent(Type type)
 		{
+			foreach (RequireComponent required in type.GetCustomAttributes(typeof(RequireComponent), true))
+				if (GetComponent(required.type) == null) AddComponent(required.type);
 			var c = (Component)Activator.CreateInstance(type);
 			Attach(c);
 			Engine.Added(c);

@@ -155,7 +155,7 @@ namespace UnityEngine
 	public class ExecuteInEditMode : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
+	public class RequireComponent : Attribute { public Type type; public RequireComponent(Type type) { this.type = type; } }
 }
 
 namespace UnityEngine.SocialPlatforms { }
