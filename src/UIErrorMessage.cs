@@ -10,7 +10,7 @@ public class UIErrorMessage : MonoBehaviour
 		BackButtonActionManager.Instance.RegisterBackAction(Hide);
 	}
 
-	void OnDisalbe()
+	void OnDisable()
 	{
 		// Removes this from the screen stack
 		if (BackButtonActionManager.Instance != null)
