@@ -129,7 +129,7 @@ public class Host
 		foreach (var b in item.GetComponents<MonoBehaviour>()) Engine.Invoke(b, "OnTriggerEnter", runner.GetComponent<Collider>());
 	}
 
-	// The active screens, top first, and every UI value by key.
+	// The active screens, top first, and every UI value that is set, by key.
 	public static string Show()
 	{
 		var manager = UIScreenManager.Instance;
@@ -137,7 +137,7 @@ public class Host
 		var screens = (IEnumerable<UIScreenManager.UIScreen>)Build.GetField(manager, "activeScreens");
 		var lines = new List<string> { "screens: " + string.Join(", ", screens.Select(s => s.GetScreenName())) };
 		var values = (Dictionary<string, string>)Build.GetField(UIDataManager.Instance, "uiDataDataList");
-		lines.AddRange(values.OrderBy(v => v.Key, StringComparer.Ordinal).Select(v => "  " + v.Key + " = " + v.Value));
+		lines.AddRange(values.Where(v => v.Value != "").OrderBy(v => v.Key, StringComparer.Ordinal).Select(v => "  " + v.Key + " = " + v.Value));
 		return string.Join(Environment.NewLine, lines);
 	}
 }

@@ -365,7 +365,7 @@ namespace UnityEngine
 			for (var t = type; t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || f.IsNotSerialized) continue;
+					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
 					if (f.IsPublic || f.IsDefined(typeof(SerializeField), false) || IsStubType(t) && !f.Name.Contains("<")) yield return f;
 				}
 		}
