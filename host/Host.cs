@@ -19,8 +19,7 @@ public class Host
 		{
 			server = new LeaderboardServer();
 			server.Start();
-			if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("http_proxy")))
-				Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + server.Port);
+			Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + server.Port);
 		}
 		Scenes.Register();
 		Engine.LoadNow(Scenes.First, false);
