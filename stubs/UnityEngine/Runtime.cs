@@ -35,7 +35,7 @@ namespace UnityEngine
 		public int fingerId;
 	}
 
-	public enum KeyCode { None, Escape, P, UpArrow, DownArrow, LeftArrow, RightArrow, Space, Return }
+	public enum KeyCode { None, Escape, P, UpArrow, DownArrow, LeftArrow, RightArrow }
 
 	// The host sets what is pressed and touched for the coming frame.
 	public static class Input
@@ -67,7 +67,6 @@ namespace UnityEngine
 	{
 		public static int targetFrameRate = -1;
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static string loadedLevelName { get { return Engine.loadedLevel; } }
 
 		public static void LoadLevel(string name) { Engine.RequestLoad(name, false); }
 		public static void LoadLevelAdditive(string name) { Engine.RequestLoad(name, true); }
