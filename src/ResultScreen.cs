@@ -17,6 +17,8 @@ public class ResultScreen : UIScreenManager.UIScreen {
             int newScore = GameplayManager.Instance.SessionTotalScore;
             int hiScore = LeaderboardsHandler.Instance.PlayerScore;
 
+            LeaderboardsHandler.Instance.PostScore(newScore);
+
 			//if players high score is higher than last known, flag to post
             if(newScore > hiScore) {
                 gameData.SetYesHighScoreToPost();
@@ -31,8 +33,6 @@ public class ResultScreen : UIScreenManager.UIScreen {
             }
 
             gameData.AppendMilage(1);
-
-            LeaderboardsHandler.Instance.PostScore(newScore);
 
             UpdateAnalytics();
         } catch(Exception) {

@@ -200,7 +200,7 @@ public class MenuJobTests : GameTest
 	[Fact]
 	public void Job18_FacebookRewardsInvitesTheLikeAndAPostedHighScoreOnce()
 	{
-		Start(Prefs("'hasplayedtutorial':'i:1','HighScore/1000000000001':'i:10'"));
+		Start(Prefs("'hasplayedtutorial':'i:1'"));
 		Run("tap ApplicationMain InviteFriendsFacebook");
 		Assert.Equal("You are not logged in to Facebook!", Dialog);
 		Run("frames 60\nkey Escape\nframes 2\nnet off\ntap FacebookGameHandler Login");
