@@ -36,7 +36,7 @@ public abstract class GameTest
 	}
 
 	// Static fields as they were at load; singletons a fresh object; read-only lists emptied back to their contents.
-	static void Restore()
+	protected static void Restore()
 	{
 		foreach (var entry in initial)
 		{
