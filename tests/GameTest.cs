@@ -9,8 +9,9 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-public abstract class GameTest
+public abstract class GameTest : IDisposable
 {
+	readonly List<string> files = new List<string>();
 	static readonly List<KeyValuePair<FieldInfo, object>> initial = Snapshot();
 	protected readonly StringWriter log = new StringWriter();
 	protected Host host;
@@ -62,6 +63,24 @@ public abstract class GameTest
 		host = new Host(prefsFile);
 		host.Frames(frames);
 		return host;
+	}
+
+	public void Dispose() { files.ForEach(File.Delete); }
+
+	// A progress file as PlayerPrefs.Save writes it, from key and typed value pairs ("Item/Coins", "i:50").
+	protected string Prefs(params string[] pairs)
+	{
+		var file = Path.GetTempFileName();
+		files.Add(file);
+		File.WriteAllText(file, "{" + string.Join(",", Enumerable.Range(0, pairs.Length / 2).Select(i => "\"" + pairs[2 * i] + "\":\"" + pairs[2 * i + 1] + "\"")) + "}");
+		return file;
+	}
+
+	// The text of a label: "Screen/Child/Label".
+	protected static string Text(string path)
+	{
+		var names = path.Split(new[] { '/' }, 2);
+		return GameObject.Find(names[0]).transform.Find(names[1]).GetComponent<UILabel>().text;
 	}
 
 	// Host commands, one a line.

@@ -1,26 +1,11 @@
 // Jobs 12 to 19, 22 and 23: the shop, characters, coin bundles, settings, Facebook, leaderboards, analytics and ads,
 // driven through the main_menu scene with the host's commands.
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class MenuJobTests : GameTest
 {
-	// A saved-progress file: Prefs("'Item/Coins':'i:500'") holds "Item/Coins": "i:500".
-	static string Prefs(string entries)
-	{
-		var file = Path.GetTempFileName();
-		File.WriteAllText(file, "{" + entries.Replace('\'', '"') + "}");
-		return file;
-	}
-
-	static string Text(string path)
-	{
-		var names = path.Split(new[] { '/' }, 2);
-		return GameObject.Find(names[0]).transform.Find(names[1]).GetComponent<UILabel>().text;
-	}
-
 	static string Dialog { get { return Text("MessageDialog/Message"); } }
 
 	static bool Active(string path)
@@ -39,7 +24,7 @@ public class MenuJobTests : GameTest
 	[Fact]
 	public void Job12_ShopSellsConsumablesAndOffersCoinsWhenShort()
 	{
-		Start(Prefs("'Item/Coins':'i:4000'"));
+		Start(Prefs("Item/Coins", "i:4000"));
 		Run("tap UIScreenManager Show Shop\ntap Shop BuyHeadStart\ntap Shop BuyMultiplierBooster\ntap Shop BuyHeart");
 		Assert.Equal(new[] { "1", "1", "1", "0" }, new[] { "HeadStartCount", "MultiplierCount", "HeartCount", "GoldCoins" }.Select(Value));
 		Assert.Equal("Shop", TopScreen);
@@ -56,7 +41,7 @@ public class MenuJobTests : GameTest
 	[Fact]
 	public void Job13_UpgradesRiseThreeLevelsThenAreMaxedOut()
 	{
-		Start(Prefs("'Item/Coins':'i:215000'"));
+		Start(Prefs("Item/Coins", "i:215000"));
 		Run("tap UIScreenManager Show Shop\ntap Shop ItemSpawnerUpgrade");
 		Assert.Equal("20000", Value("ItemSpawnerUpgradePrice"));
 		Assert.Equal("1", Value("ItemSpawnerUpgradeCount"));
@@ -83,7 +68,7 @@ public class MenuJobTests : GameTest
 	[Fact]
 	public void Job14_SkillsAreBoughtOnceThenEquippedUnlessTheCharacterHasItsOwn()
 	{
-		Start(Prefs("'Item/Coins':'i:50060'"));
+		Start(Prefs("Item/Coins", "i:50060"));
 		Run("tap UIScreenManager Show CharacterSelection\ntap CharacterSelection ButtonRight\nframes 20\ntap CharacterSelection BuyButton");
 		Run("tap UIScreenManager Show Shop\ntap Shop BuyDoubleJump");
 		Assert.Equal("MessageDialog", TopScreen);
@@ -108,7 +93,7 @@ public class MenuJobTests : GameTest
 	[Fact]
 	public void Job15_CharacterSelectionBuysACharacterAndACostumeTheMenuShows()
 	{
-		Start(Prefs("'Item/Coins':'i:100'"));
+		Start(Prefs("Item/Coins", "i:100"));
 		Run("tap UIScreenManager Show CharacterSelection\ntap CharacterSelection ButtonRight\nframes 20");
 		Assert.Equal("Cosmo|Cosmo runs the streets.", Value("CharacterSelection"));
 		Assert.Equal("60", Value("CharacterPrice"));
@@ -200,7 +185,7 @@ public class MenuJobTests : GameTest
 	[Fact]
 	public void Job18_FacebookRewardsInvitesTheLikeAndAPostedHighScoreOnce()
 	{
-		Start(Prefs("'hasplayedtutorial':'i:1'"));
+		Start(Prefs("hasplayedtutorial", "i:1"));
 		Run("tap ApplicationMain InviteFriendsFacebook");
 		Assert.Equal("You are not logged in to Facebook!", Dialog);
 		Run("frames 60\nkey Escape\nframes 2\nnet off\ntap FacebookGameHandler Login");
@@ -231,7 +216,7 @@ public class MenuJobTests : GameTest
 	[Fact]
 	public void Job19_LeaderboardsTakeTheSignedInHighScoreAndRestoreIt()
 	{
-		Start(Prefs("'hasplayedtutorial':'i:1'"));
+		Start(Prefs("hasplayedtutorial", "i:1"));
 		Run("tap UIScreenManager Show Leaderboards");
 		Assert.Equal("MessageDialog", TopScreen);
 		Assert.Equal("Leaderboards is Temporarily Unavailable.", Dialog);
@@ -255,7 +240,7 @@ public class MenuJobTests : GameTest
 	[Fact]
 	public void Job22_EveryEventOfASessionReachesTheAnalyticsPlugin()
 	{
-		Start(Prefs("'LastSessionDate':'s:1/1/2000','SessionCount':'i:2','CoinsPerDay':'i:150','Item/Coins':'i:500'"));
+		Start(Prefs("LastSessionDate", "s:1/1/2000", "SessionCount", "i:2", "CoinsPerDay", "i:150", "Item/Coins", "i:500"));
 		Run("tap UIScreenManager Show Shop\ntap Shop BuyHeart\nkey Escape\nframes 60");
 		Run("tap MainMenu Play\nkey Escape\nframes 500\nhit car\nframes 150\ntap Revive Revive\nframes 400\nhit car\nframes 450");
 		Assert.Equal("Result", TopScreen);
@@ -267,7 +252,7 @@ public class MenuJobTests : GameTest
 	[Fact]
 	public void Job23_EachInterstitialRequestBlocksTheScreenThenCarriesOn()
 	{
-		Start(Prefs("'hasplayedtutorial':'i:1','Milage':'i:3','Item/Coins':'i:500'"), 4);
+		Start(Prefs("hasplayedtutorial", "i:1", "Milage", "i:3", "Item/Coins", "i:500"), 4);
 		Assert.Equal("ScreenBlocker", TopScreen);
 		Run("frames 2");
 		Assert.Equal("MainMenu", TopScreen);

@@ -6,21 +6,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class RunJobTests : GameTest, System.IDisposable
+public class RunJobTests : GameTest
 {
-	readonly List<string> files = new List<string>();
-
-	public void Dispose() { files.ForEach(File.Delete); }
-
-	// A progress file as PlayerPrefs.Save writes it, from key and typed value pairs ("Item/Coins", "i:50").
-	string Prefs(params string[] pairs)
-	{
-		var file = Path.GetTempFileName();
-		files.Add(file);
-		File.WriteAllText(file, "{" + string.Join(",", Enumerable.Range(0, pairs.Length / 2).Select(i => "\"" + pairs[2 * i] + "\":\"" + pairs[2 * i + 1] + "\"")) + "}");
-		return file;
-	}
-
 	// Starts with the tutorial seen and that progress, taps Play and runs to GO.
 	void Go(params string[] pairs)
 	{
@@ -33,12 +20,6 @@ public class RunJobTests : GameTest, System.IDisposable
 	{
 		Restore();
 		Start(file);
-	}
-
-	static string Text(string path)
-	{
-		var parts = path.Split(new[] { '/' }, 2);
-		return GameObject.Find(parts[0]).transform.Find(parts[1]).GetComponent<UILabel>().text;
 	}
 
 	static UIImageButton AbilityButton { get { return GameObject.Find("AbilityButton").transform.Find("Button").GetComponent<UIImageButton>(); } }
