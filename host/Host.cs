@@ -128,7 +128,7 @@ public class Host
 		foreach (var b in item.GetComponents<MonoBehaviour>()) Engine.Invoke(b, "OnTriggerEnter", runner.GetComponent<Collider>());
 	}
 
-	// The active screens, top first, and every UI value that is set, by key.
+	// The active screens, top first, the in-run distance, coins and multiplier, and every UI value that is set, by key.
 	public static string Show()
 	{
 		var manager = UIScreenManager.Instance;
@@ -136,9 +136,15 @@ public class Host
 		var screens = (IEnumerable<UIScreenManager.UIScreen>)Build.GetField(manager, "activeScreens");
 		var lines = new List<string> { "screens: " + string.Join(", ", screens.Select(s => s.GetScreenName())) };
 		var values = (Dictionary<string, string>)Build.GetField(UIDataManager.Instance, "uiDataDataList");
+		var run = UnityEngine.Object.FindObjectOfType(typeof(RunnerDistanceCoinsCustom));
+		var multiplier = UnityEngine.Object.FindObjectOfType(typeof(RunnerMultiplierCustom));
+		if (run != null && multiplier != null)
+			lines.Add("  run: " + Label(run, "distance") + ", coins " + Label(run, "coins") + ", multiplier " + Label(multiplier, "multiplierLabel"));
 		lines.AddRange(values.Where(v => v.Value != "").OrderBy(v => v.Key, StringComparer.Ordinal).Select(v => "  " + v.Key + " = " + v.Value));
 		return string.Join(Environment.NewLine, lines);
 	}
+
+	static string Label(object widget, string field) { return ((UILabel)Build.GetField(widget, field)).text; }
 }
 
 public class HostException : Exception
