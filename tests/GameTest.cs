@@ -1,4 +1,4 @@
-// The base of the tests: the game's static state put back as at load, no saved progress, and the host started
+// The base of the tests: the game's static state put back as at load, a fixed random seed, no saved progress, and the host started
 // as `dotnet run --project host` starts it, driven by the host's own commands.
 using System;
 using System.Collections;
@@ -19,6 +19,7 @@ public abstract class GameTest : IDisposable
 	protected GameTest()
 	{
 		Restore();
+		UnityEngine.Random.InitState(1);
 		Console.SetOut(log);
 	}
 
