@@ -64,9 +64,9 @@ public class Host
 				default: Console.WriteLine("unknown command: " + words[0]); break;
 			}
 		}
-		catch (Exception e) when (e is HostException || e is IndexOutOfRangeException || e is FormatException || e is ArgumentException || e is KeyNotFoundException)
+		catch (Exception e)
 		{
-			Console.WriteLine("cannot: " + line.Trim() + " (" + e.Message + ")");
+			Console.WriteLine("cannot: " + line.Trim() + " (" + (e is NullReferenceException ? "no such control there" : e.Message) + ")");
 		}
 	}
 
