@@ -1,27 +1,24 @@
 // Stand-in for NGUI's controls and helpers: EventDelegate, UIProgressBar, UISlider, UIToggle, UIButtonColor, UIButton,
 // UIImageButton, UICamera, UITweener, TweenPosition, NGUITools, and the HUDFPS counter. The host plays the user:
-// UIProgressBar.Set / UIToggle.Set change a value and fire onChange; UICamera.Press / Release / Swipe deliver a touch
+// UIProgressBar.Set / UIToggle.Set change a value and fire onChange; UICamera.Press / Move / Release deliver a touch
 // that lands on no widget (or on the object the host names) as NGUI's UICamera does.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-// A call the scene wires to a control: a method of a behaviour by name, or a callback given in code.
+// A call the scene wires to a control: a method of a behaviour by name.
 [Serializable]
 public class EventDelegate
 {
 	public MonoBehaviour target;
 	public string methodName;
-	[NonSerialized] Action callback;
 
 	public EventDelegate() { }
-	public EventDelegate(Action callback) { this.callback = callback; }
 	public EventDelegate(MonoBehaviour target, string methodName) { this.target = target; this.methodName = methodName; }
 
 	public void Execute()
 	{
-		if (callback != null) callback();
-		else if (target != null && !string.IsNullOrEmpty(methodName) && !Engine.Invoke(target, methodName, null))
+		if (target != null && !string.IsNullOrEmpty(methodName) && !Engine.Invoke(target, methodName, null))
 			Debug.LogWarning("EventDelegate: " + target.GetType().Name + " has no method " + methodName);
 	}
 
@@ -160,14 +157,6 @@ public class UICamera : MonoBehaviour
 		var touch = active;
 		active = null;
 		if (touch != null) Notify(touch, "OnPress", false);
-	}
-
-	// A whole swipe at once: press, move by totalDelta, release.
-	public static void Swipe(Vector2 totalDelta, GameObject target = null)
-	{
-		Press(target);
-		Move(totalDelta);
-		Release();
 	}
 
 	// NGUI sends to an active object only, and does not require a receiver.

@@ -14,7 +14,6 @@ namespace UnityEngine
 	{
 		public Vector3 velocity;
 		public bool isKinematic;
-		public bool useGravity = true;
 		public RigidbodyConstraints constraints;
 
 		public void MovePosition(Vector3 position) { transform.position = position; }
@@ -47,7 +46,6 @@ namespace UnityEngine
 	public struct ContactPoint
 	{
 		public Vector3 point;
-		public Vector3 normal;
 		public Collider thisCollider;
 		public Collider otherCollider;
 	}
@@ -76,8 +74,6 @@ namespace UnityEngine
 	public struct AnimatorStateInfo
 	{
 		public int nameHash;
-		public float length;
-		public float normalizedTime;
 	}
 
 	public class Animator : Behaviour
@@ -135,7 +131,7 @@ namespace UnityEngine
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
 		{
-			return new AnimatorStateInfo { nameHash = StringToHash(currentState), length = stateLength, normalizedTime = stateLength > 0 ? stateTime / stateLength : 0f };
+			return new AnimatorStateInfo { nameHash = StringToHash(currentState) };
 		}
 
 		internal void Advance(float deltaTime)
@@ -215,7 +211,6 @@ namespace UnityEngine
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; }
 		public void Pause() { isPlaying = false; }
-		public void Stop() { isPlaying = false; }
 	}
 
 	public class Material : Object
@@ -256,7 +251,6 @@ namespace UnityEngine
 
 	public static class Gizmos
 	{
-		public static Color color;
 		public static void DrawCube(Vector3 center, Vector3 size) { }
 		public static void DrawWireSphere(Vector3 center, float radius) { }
 	}

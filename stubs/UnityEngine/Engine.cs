@@ -22,7 +22,6 @@ namespace UnityEngine
 		static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 
 		public static int frameCount { get; private set; }
-		public static string loadedLevel { get; private set; }
 		public static bool quitRequested { get; internal set; }
 
 		// Forgets every object, scene, resource and setting: a fresh engine, as at a new start.
@@ -30,7 +29,7 @@ namespace UnityEngine
 		{
 			sceneObjects.Clear(); pendingAwake.Clear(); coroutines.Clear(); pendingDestroys.Clear();
 			sceneBuilders.Clear(); resources.Clear(); pendingLoads.Clear();
-			frameCount = 0; loadedLevel = null; quitRequested = false; buildDepth = 0; buildingAssets = false;
+			frameCount = 0; quitRequested = false; buildDepth = 0; buildingAssets = false;
 			Time.Reset(); Input.ClearFrame(); Physics.gravity = new Vector3(0, -9.81f, 0);
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			AudioListener.volume = 1f;
@@ -295,7 +294,6 @@ namespace UnityEngine
 			if (!sceneBuilders.TryGetValue(name, out build)) { Debug.LogError("Level '" + name + "' couldn't be loaded"); return; }
 			if (!additive)
 				foreach (var go in SceneObjects().Where(g => g.transform.parent == null && !g.keepOnLoad).ToList()) DestroyNow(go);
-			loadedLevel = name;
 			Build(build);
 		}
 

@@ -133,7 +133,6 @@ namespace UnityEngine
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 
 		public static GameObject Find(string name)
 		{
@@ -169,7 +168,6 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return gameObjectValue.rigidbody; } }
 		public Collider collider { get { return gameObjectValue.collider; } }
 		public ParticleSystem particleSystem { get { return gameObjectValue.particleSystem; } }
-		public Renderer renderer { get { return gameObjectValue.renderer; } }
 	}
 
 	public class Behaviour : Component
@@ -205,8 +203,6 @@ namespace UnityEngine
 		{
 			foreach (var c in coroutines) if (c.methodName == methodName) c.done = true;
 		}
-
-		public void StopAllCoroutines() { foreach (var c in coroutines) c.done = true; }
 	}
 
 	public class Transform : Component, IEnumerable
