@@ -31,7 +31,7 @@ public class DashModifier : MonoBehaviour, IPropertyModifier {
 	public void SetDashDuration() {
 		runDuration = dashDurationValue + upgradeAppendDuration[GameData.Instance.AgilaDurationUpgrade];
 
-		if(GameData.Instance.HasPowerUpExtender()) {
+		if(GameData.Instance.EquipedSkill("PowerUpExtender")) {
 			runDuration += 10f;
 		}
 	}

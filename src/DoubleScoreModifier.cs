@@ -14,7 +14,7 @@ public class DoubleScoreModifier : MonoBehaviour, IPropertyModifier {
 	public void StartModifier() {
 		duration = doubleScoreDuration + upgradeAppendDuration[GameData.Instance.DoubleScoreDurationUpgrade];
 
-		if(GameData.Instance.HasPowerUpExtender()) {
+		if(GameData.Instance.EquipedSkill("PowerUpExtender")) {
 			duration += 10f;
 		}
 

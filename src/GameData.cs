@@ -204,6 +204,7 @@ public class GameData : AbstractGameData {
 	public void SetLockedSkill(bool isLocked) 
 	{
 		SetInt ("LockedSkill", (isLocked) ? 1 : 0);
+		SaveValue ("LockedSkill");
 	}
 
 	// ### Check Locked Skill ###

@@ -19,7 +19,7 @@ public class GravityShoesModifier : MonoBehaviour, IPropertyModifier {
 	public void StartModifier() {
 		duration = gravityShoesDuration + upgradeAppendDuration[GameData.Instance.GravityShoesDurationUpgrade];
 
-		if(GameData.Instance.HasPowerUpExtender()) {
+		if(GameData.Instance.EquipedSkill("PowerUpExtender")) {
 			duration += 10f;
 		}
 

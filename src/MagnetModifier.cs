@@ -15,7 +15,7 @@ public class MagnetModifier : MonoBehaviour, IPropertyModifier {
 	public void StartModifier() {
 		duration = magnetDuration + upgradeAppendDuration[GameData.Instance.PiggyBankDurationUpgrade];
 
-		if(GameData.Instance.HasPowerUpExtender()) {
+		if(GameData.Instance.EquipedSkill("PowerUpExtender")) {
 			duration += 10f;
 		}
 

@@ -102,6 +102,7 @@ public class ReviveScreen : UIScreenManager.UIScreen
 		{
 			GameData.Instance.AddHeartPowerUp();
 			GameData.Instance.SubCoins(PowerUpPriceDirectory.GetPriceForPowerUp(PowerUpPriceDirectory.PreGamePowerUpType.Heart));
+			reviveButton.isEnabled = GameData.Instance.HeartCount - GameplayManager.Instance.restartCount >= 0;
 		}
 		else
 		{

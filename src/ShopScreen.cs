@@ -27,6 +27,8 @@ public class ShopScreen : UIScreenManager.UIScreen
 		// The backdrop is active only while a GameplayManager instance exists, and hidden
 		// otherwise.
 		blackBG.SetActive(GameplayManager.Instance != null);
+
+		UpdateSkillEquip();
 	}
 
 	/// <summary>

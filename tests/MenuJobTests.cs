@@ -68,8 +68,12 @@ public class MenuJobTests : GameTest
 	[Fact]
 	public void Job14_SkillsAreBoughtOnceThenEquippedUnlessTheCharacterHasItsOwn()
 	{
-		Start(Prefs("Item/Coins", "i:50060"));
-		Run("tap UIScreenManager Show CharacterSelection\ntap CharacterSelection ButtonRight\nframes 20\ntap CharacterSelection BuyButton");
+		string file = Prefs("Item/Coins", "i:50060");
+		Start(file);
+		Run("tap UIScreenManager Show CharacterSelection\ntap CharacterSelection ButtonRight\nframes 20\ntap CharacterSelection BuyButton\nquit");
+		PlayerPrefs.Save();
+		Restore();
+		Start(file);
 		Run("tap UIScreenManager Show Shop\ntap Shop BuyDoubleJump");
 		Assert.Equal("MessageDialog", TopScreen);
 		Assert.Equal("Current selected character cannot be assigned a skill.", Dialog);
@@ -87,6 +91,9 @@ public class MenuJobTests : GameTest
 		Assert.Equal("False|EQUIP", Value("DoubleJumpPrice"));
 		Assert.Equal("None", PlayerPrefs.GetString("EquipedSkill"));
 		Assert.Equal("0", Value("GoldCoins"));
+		Run("tap Shop BuyDoubleJump\ntap UIScreenManager Show CharacterSelection\ntap CharacterSelection ButtonRight\nframes 20\ntap UIScreenManager Show Shop");
+		Assert.Equal("CosmicCharge", PlayerPrefs.GetString("EquipedSkill"));
+		Assert.Equal("False|EQUIP", Value("DoubleJumpPrice"));
 		NoErrors();
 	}
 

@@ -185,8 +185,10 @@ public class RuleTestsStates : GameTest
 		data.UpgradeDoubleScoreDuration(); data.UpgradeDoubleScoreDuration();
 		data.UpgradePiggyBankDuration(); data.UpgradePiggyBankDuration(); data.UpgradePiggyBankDuration();
 
-		foreach (var extra in new[] { 0, 10 })
+		// The extender adds its ten seconds only while it is the equipped skill: not before it is owned, nor while merely owned.
+		for (int step = 0; step < 3; step++)
 		{
+			int extra = step == 2 ? 10 : 0;
 			Assert.Equal(5 + 2 + extra, Lasts("DoubleScoreModifier"));
 			Assert.Equal(6 + 3 + extra, Lasts("MagnetModifier"));
 			Assert.Equal(7 + 0 + extra, Lasts("GravityShoesModifier"));
@@ -196,7 +198,7 @@ public class RuleTestsStates : GameTest
 			dash.SetHeadStartDuration();
 			Assert.Equal(3, Lasts("DashModifier"));
 			script.EndPropertyModifier("BlinkModifier");
-			data.SetPowerUpExtender();
+			if (step == 0) data.SetPowerUpExtender(); else data.SetSkill("PowerUpExtender");
 		}
 
 		script.StartPropertyModifier("DashModifier");

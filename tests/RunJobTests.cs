@@ -283,13 +283,16 @@ public class RunJobTests : GameTest
 	[Fact]
 	public void Job09_ACrashShowsReviveWhoseHeartsContinueTheRunOrWhoseTimerShowsTheResult()
 	{
-		Go("Item/Heart", "i:1", "Item/Coins", "i:600");
+		Go("Item/Coins", "i:1100");
 		Run("frames 60");
 		string distance = Text("InGame/DistanceCoins/Distance"), first = Crash().tag;
 		Assert.Equal("Revive", TopScreen);
 		Assert.False(Shown("Container"));
 		Run("frames 120");
-		Assert.True(Shown("ReviveButton") && GameObject.Find("ReviveButton").GetComponent<UIButton>().isEnabled);
+		Assert.True(Shown("ReviveButton"));
+		Assert.False(GameObject.Find("ReviveButton").GetComponent<UIButton>().isEnabled);
+		Run("tap Revive PurchaseHeart");
+		Assert.True(GameObject.Find("ReviveButton").GetComponent<UIButton>().isEnabled);
 		Assert.Equal("1", Value("RestartCount"));
 		Run("tap Revive Revive\nframes 2");
 		Assert.Equal("InGame", TopScreen);
