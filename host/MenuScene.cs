@@ -1,4 +1,4 @@
-// The main_menu scene: the managers, the services and every screen of the live flow.
+// The main_menu scene: the managers, the services and the menu's screens; the in-game scene: the screens of a run.
 using UnityEngine;
 
 public static class MenuScene
@@ -25,13 +25,9 @@ public static class MenuScene
 		Add<ApplicationMain>(Obj("ApplicationMain"), new { gameplayManagerPrefab = gameplayPrefab, audioListener = listener, versionNumber = "1.0.0" });
 		Add<DefaultUIVisibility>(Obj("Background", ui), new { visibilityID = "Background" });
 
-		// The screens, each named as the code shows it
+		// The screens, each named as the code shows it; UIAssembler adds those of a run from the in-game scene
+		Add<UIAssembler>(Obj("UIAssembler"));
 		MainMenu(ui);
-		AddScreen<LoadingScreen>(Obj("Loading", ui), false, true);
-		InGame(ui);
-		AddScreen<PauseScreen>(Obj("Pause", ui), true, false);
-		Revive(ui);
-		Result(ui);
 		Shop(ui);
 		PurchaseCoins(ui);
 		Settings(ui);
@@ -40,7 +36,7 @@ public static class MenuScene
 			nextButton = Obj("NextButton", tutorial), backButton = Obj("BackButton", tutorial) });
 		var dialog = Obj("MessageDialog", ui);
 		AddScreen<MessageDialogScreen>(dialog, true, false, new { label = Label(dialog, "Message"), yesButton = Obj("YesButton", dialog), noButton = Obj("NoButton", dialog), okButton = Obj("OkButton", dialog) });
-		AddScreen<ScreenBlockerScreen>(Obj("ScreenBlocker", ui), true, false);
+		AddScreen<ScreenBlockerScreen>(Obj("ScreenBlocker", ui), false, false);
 		var leaderboards = Obj("Leaderboards", ui);
 		Label(leaderboards, "Rank", "PlayerRank");
 		Label(leaderboards, "Score", "PlayerScore");
@@ -52,6 +48,17 @@ public static class MenuScene
 
 		// Screens register on Start; the manager wakes after them so CharacterSelection's OnEnable at load skips its dialog call
 		Add<UIScreenManager>(Obj("UIScreenManager"));
+	}
+
+	// The in-game scene (UIAssembler.SCENE_IN_GAME): the screens of a run.
+	public static void BuildInGame()
+	{
+		var ui = Obj("UI Root");
+		AddScreen<LoadingScreen>(Obj("Loading", ui), false, true);
+		InGame(ui);
+		AddScreen<PauseScreen>(Obj("Pause", ui), true, false);
+		Revive(ui);
+		Result(ui);
 	}
 
 	static void MainMenu(GameObject ui)

@@ -59,7 +59,7 @@ public abstract class GameTest : IDisposable
 	}
 
 	// A fresh start with no saved progress (or the given file), run until the main menu is up.
-	protected Host Start(string prefsFile = null, int frames = 10)
+	protected Host Start(string prefsFile = null, int frames = 110)
 	{
 		host = new Host(prefsFile);
 		host.Frames(frames);

@@ -120,7 +120,7 @@ public class MenuJobTests : GameTest
 		Assert.Equal("MessageDialog", TopScreen);
 		Assert.Equal("10", Value("GoldCoins"));
 
-		Run("tap UIScreenManager Show MainMenu\nframes 3");
+		Run("tap UIScreenManager Show MainMenu\nframes 31");
 		Assert.Equal("MainMenu", TopScreen);
 		var shown = GameObject.Find("MainMenu").transform.Find("CharacterSpot").GetComponentInChildren<CharacterSkinManager>();
 		Assert.Equal("Cosmo", shown.GetCharacterName());
@@ -259,21 +259,24 @@ public class MenuJobTests : GameTest
 	[Fact]
 	public void Job23_EachInterstitialRequestBlocksTheScreenThenCarriesOn()
 	{
-		Start(Prefs("hasplayedtutorial", "i:1", "Milage", "i:3", "Item/Coins", "i:500"), 4);
+		Start(Prefs("hasplayedtutorial", "i:1", "Milage", "i:3", "Item/Coins", "i:500"), 75);
 		Assert.Equal("ScreenBlocker", TopScreen);
-		Run("frames 2");
+		Run("frames 30");
 		Assert.Equal("MainMenu", TopScreen);
 
 		Run("tap UIScreenManager Show Shop\ntap Shop BuyHeart\nkey Escape");
 		Assert.Equal("ScreenBlocker", TopScreen);
-		Run("frames 2");
+		Run("frames 30");
 		Assert.Equal("MainMenu", TopScreen);
 
-		PlayToResult();
-		Run("key Escape");
-		Assert.Equal("ScreenBlocker", TopScreen);
-		Run("frames 2");
-		Assert.Equal("MainMenu", TopScreen);
+		// A restart from Pause past milage 3: the blocker replaces Pause and the run, then the new run shows alone.
+		Run("tap MainMenu Play\nframes 400\ntap InGame Pause\ntap Pause Restart");
+		Assert.Equal("screens: ScreenBlocker", Host.Show().Split('\n')[0].Trim());
+		Run("frames 30");
+		Assert.Equal("screens: InGame", Host.Show().Split('\n')[0].Trim());
+		Run("frames 300\ntap InGame Pause\ntap Pause Resume");
+		Assert.Equal("screens: InGame", Host.Show().Split('\n')[0].Trim());
+		Assert.DoesNotContain("cannot:", Log);
 		Assert.Equal(0, PlayerPrefs.GetInt("Milage"));
 		NoErrors();
 	}

@@ -346,7 +346,7 @@ public class RunJobTests : GameTest
 		Assert.Equal("False", Value("AttainedHighScore"));
 		Assert.False(Shown("NewHighScore"));
 		Assert.Equal(4, PlayerPrefs.GetInt("Milage"));
-		Run("tap Result MainMenu");
+		Run("tap Result MainMenu\nframes 31");
 		Assert.Equal("MainMenu", TopScreen);
 		Assert.Equal(0, PlayerPrefs.GetInt("Milage"));
 		Assert.Null(GameplayManager.Instance);

@@ -1,4 +1,4 @@
-// Jobs 24 to 26: the touch gestures, NGUI's inventory examples and the scene loaders, through their own classes.
+// Jobs 24 to 26: the touch gestures and NGUI's inventory examples through their own classes, and the scene loaders through the host's start.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -60,25 +60,15 @@ public class StandaloneJobTests : GameTest
 	}
 
 	[Fact]
-	public void Job26_SceneLoadersChainTheScenes()
+	public void Job26_TheHostStartsThroughTheSplashAndThePreloaderToTheMenuWithTheRunsScreens()
 	{
-		var loaded = new List<string>();
-		Engine.RegisterScene("boot", () => { loaded.Add("boot"); Build.Add<InitialSceneLoader>(Build.Obj("Loader"), new { sceneToLoad = "splash" }); });
-		Engine.RegisterScene("splash", () =>
-		{
-			loaded.Add("splash");
-			Build.Add<SplashUIHelper>(Build.Obj("Splashes"), new { uiWhiteout = Build.Add<UITexture>(Build.Obj("Whiteout")), splashObjects = new[] { Build.Obj("Logo") },
-				nextScene = "preload", delayPerSplash = 0.5f, whiteInOutDelay = 0.25f, delayBeforeDisplaySplash = 0.5f });
-		});
-		Engine.RegisterScene("preload", () => { loaded.Add("preload"); Build.Add<AssetPreloader>(Build.Obj("Preloader")); });
-		Engine.RegisterScene("main_menu", () => { loaded.Add("main_menu"); Build.Add<UIAssembler>(Build.Obj("Assembler")); });
-		Engine.RegisterScene("in-game", () => loaded.Add("in-game"));
-		Engine.LoadNow("boot", false);
-		for (int i = 0; i < 60; i++) Engine.Tick(Host.FrameTime);
-		Assert.Equal(new[] { "boot", "splash" }, loaded);
+		Start(null, 30);
 		Assert.True(GameObject.Find("Logo").activeSelf);
-		for (int i = 0; i < 60; i++) Engine.Tick(Host.FrameTime);
-		Assert.Equal(new[] { "boot", "splash", "preload", "main_menu", "in-game" }, loaded);
-		Assert.NotNull(GameObject.Find("Assembler"));
+		Assert.Null(UIScreenManager.Instance);
+		host.Frames(80);
+		Assert.Null(GameObject.Find("Logo"));
+		Assert.Null(GameObject.Find("InitialSceneLoader"));
+		Assert.Equal("MainMenu", TopScreen);
+		Assert.All(new[] { "Loading", "InGame", "Pause", "Revive", "Result" }, name => Assert.NotNull(UIScreenManager.Instance.Get(name)));
 	}
 }

@@ -1,5 +1,6 @@
 // Stand-in for the Chartboost ad plugin: there is never an ad. Nothing is cached, and showing an interstitial
-// reports a failed load on a later frame, from a hidden object that then destroys itself.
+// reports a failed load 30 frames (about half a second) later, whatever the time scale, as a real request takes time,
+// from a hidden object that then destroys itself.
 using System;
 using UnityEngine;
 
@@ -29,9 +30,11 @@ namespace Chartboost
 	class CBFailedLoad : MonoBehaviour
 	{
 		internal string location;
+		int frames;
 
 		void Update()
 		{
+			if (++frames < 30) return;
 			Destroy(gameObject);
 			if (CBManager.didFailToLoadInterstitialEvent != null) CBManager.didFailToLoadInterstitialEvent(location);
 		}
