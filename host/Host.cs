@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 public class Host
@@ -128,20 +129,72 @@ public class Host
 		foreach (var b in item.GetComponents<MonoBehaviour>()) Engine.Invoke(b, "OnTriggerEnter", runner.GetComponent<Collider>());
 	}
 
-	// The active screens, top first, the in-run distance, coins and multiplier, and every UI value that is set, by key.
+	// The active screens, top first, with their active labels, sliders and disabled buttons; in a run the distance, coins
+	// and multiplier, the runner's lane, speed and running modifiers and the ability button; the character and costume on
+	// show, the music playing, and every UI value that is set, by key. During the splash, the splash object on show.
 	public static string Show()
 	{
 		var manager = UIScreenManager.Instance;
-		if (manager == null) return "screens: (none)";
-		var screens = (IEnumerable<UIScreenManager.UIScreen>)Build.GetField(manager, "activeScreens");
+		if (manager == null) return "screens: (none)" + Splash();
+		var screens = ((IEnumerable<UIScreenManager.UIScreen>)Build.GetField(manager, "activeScreens")).ToList();
 		var lines = new List<string> { "screens: " + string.Join(", ", screens.Select(s => s.GetScreenName())) };
+		foreach (var screen in screens) lines.AddRange(Widgets(screen));
 		var values = (Dictionary<string, string>)Build.GetField(UIDataManager.Instance, "uiDataDataList");
 		var run = UnityEngine.Object.FindObjectOfType(typeof(RunnerDistanceCoinsCustom));
 		var multiplier = UnityEngine.Object.FindObjectOfType(typeof(RunnerMultiplierCustom));
 		if (run != null && multiplier != null)
 			lines.Add("  run: " + Label(run, "distance") + ", coins " + Label(run, "coins") + ", multiplier " + Label(multiplier, "multiplierLabel"));
+		var player = GameplayManager.Instance != null ? GameplayManager.Instance.PlayerTransform : null;
+		if (run != null && player != null)
+		{
+			var running = player.GetComponent<PropertyModifierScript>().GetActiveModifiers() ?? new string[0];
+			lines.Add("  runner: lane " + new[] { "left", "middle", "right" }[player.GetComponent<MoveModifier>().CurrentPositionIndex]
+				+ ", speed " + Number(player.parent.GetComponent<LineRunner>().GetSpeed()) + ", running "
+				+ (running.Length > 0 ? string.Join(", ", running.Select(m => m.Replace("Modifier", ""))) : "nothing"));
+		}
+		var ability = UnityEngine.Object.FindObjectOfType(typeof(RunnerAbilityUseButtonCustom));
+		if (ability != null)
+		{
+			var icon = (UISprite)Build.GetField(ability, "cooldownSprite");
+			lines.Add("  ability: " + icon.spriteName + " (" + Build.GetField(ability, "abilityType") + "), " + (icon.fillAmount >= 1 ? "ready" : "charging " + (int)(icon.fillAmount * 100) + "%"));
+		}
+		var menu = (Component)UnityEngine.Object.FindObjectOfType(typeof(MainMenuScreen));
+		var characters = (menu != null ? menu.GetComponentsInChildren<CharacterSkinManager>() : new CharacterSkinManager[0])
+			.Concat(player != null ? player.GetComponentsInChildren<CharacterSkinManager>() : new CharacterSkinManager[0]);
+		lines.AddRange(characters.Select(c => "  character: " + c.GetCharacterName() + ", " + c.GetSkinDescription(c.SkinIndex)));
+		var sound = typeof(SoundManager).GetField("SINGLE_INSTANCE", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+		var music = sound != null ? (AudioSource)Build.GetField(sound, "musicAudioSource") : null;
+		if (music != null && music.isPlaying) lines.Add("  music: " + music.clip.name);
 		lines.AddRange(values.Where(v => v.Value != "").OrderBy(v => v.Key, StringComparer.Ordinal).Select(v => "  " + v.Key + " = " + v.Value));
 		return string.Join(Environment.NewLine, lines);
+	}
+
+	// What a screen shows: its active labels with their text, its sliders' values and its disabled buttons, by path.
+	static IEnumerable<string> Widgets(Component screen)
+	{
+		foreach (var widget in screen.GetComponentsInChildren<MonoBehaviour>())
+		{
+			string path = "  " + PathOf(widget.transform, screen.transform) + ": ";
+			var label = widget as UILabel;
+			var button = widget as UIButtonColor;
+			var imageButton = widget as UIImageButton;
+			if (label != null && label.text != "") yield return path + label.text.Replace("\n", " ");
+			else if (widget is UISlider) yield return path + Number(((UISlider)widget).value);
+			else if (button != null && !button.isEnabled || imageButton != null && !imageButton.isEnabled) yield return path + "disabled";
+		}
+	}
+
+	static string PathOf(Transform t, Transform root) { return t == root ? t.name : PathOf(t.parent, root) + "/" + t.name; }
+
+	static string Number(float value) { return value.ToString("0.##", CultureInfo.InvariantCulture); }
+
+	// The splash object on show, or the whiteout between them.
+	static string Splash()
+	{
+		var splash = UnityEngine.Object.FindObjectOfType(typeof(SplashUIHelper));
+		if (splash == null) return "";
+		var shown = ((GameObject[])Build.GetField(splash, "splashObjects")).Where(g => g.activeSelf).Select(g => g.name).ToList();
+		return Environment.NewLine + "  splash: " + (shown.Count > 0 ? string.Join(", ", shown) : "white");
 	}
 
 	static string Label(object widget, string field) { return ((UILabel)Build.GetField(widget, field)).text; }

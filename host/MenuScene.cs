@@ -1,4 +1,5 @@
 // The main_menu scene: the managers, the services and the menu's screens; the in-game scene: the screens of a run.
+using System.Linq;
 using UnityEngine;
 
 public static class MenuScene
@@ -12,7 +13,7 @@ public static class MenuScene
 		Add<BackButtonActionManager>(Obj("BackButtonActionManager"));
 		Add<LeaderboardsHandler>(Obj("LeaderboardsHandler"));
 		var facebook = Obj("FacebookGameHandler");
-		Add<FacebookObjectAdapter>(facebook);
+		Add<FacebookObjectAdapter>(facebook, new { inviteTitle = "Invite friends", inviteMessage = "Run the streets with me!" });
 		Add<FacebookGameHandler>(facebook);
 		var plugins = Obj("TSPlugin");
 		Add<TSManilaRush>(plugins);
@@ -32,7 +33,7 @@ public static class MenuScene
 		PurchaseCoins(ui);
 		Settings(ui);
 		var tutorial = Obj("Tutorial", ui);
-		AddScreen<TutorialScreen>(tutorial, true, false, new { tutorialPages = new[] { Obj("Page1", tutorial), Obj("Page2", tutorial), Obj("Page3", tutorial) },
+		AddScreen<TutorialScreen>(tutorial, true, false, new { tutorialPages = new[] { 1, 2, 3 }.Select(i => Label(Obj("Page" + i, tutorial), "Title", text: "How to play " + i + "/3").transform.parent.gameObject).ToArray(),
 			nextButton = Obj("NextButton", tutorial), backButton = Obj("BackButton", tutorial) });
 		var dialog = Obj("MessageDialog", ui);
 		AddScreen<MessageDialogScreen>(dialog, true, false, new { label = Label(dialog, "Message"), yesButton = Obj("YesButton", dialog), noButton = Obj("NoButton", dialog), okButton = Obj("OkButton", dialog) });
@@ -96,7 +97,7 @@ public static class MenuScene
 		Add<RunnerMultiplierCustom>(gauge, new { fillSprite = Sprite(gauge, "Fill"), multiplierLabel = Label(gauge, "Value"), emphasisAnimator = Add<Animator>(gauge) });
 		var ability = Obj("AbilityButton", game);
 		Add<RunnerAbilityUseButtonCustom>(ability, new { cooldownSprite = Sprite(ability, "Cooldown"), cooldownSpriteBG = Sprite(ability, "CooldownBG"),
-			imageButton = Button(ability, "Button"), autoLabel = Label(ability, "Auto") });
+			imageButton = Button(ability, "Button"), autoLabel = Label(ability, "Auto", text: "AUTO") });
 		AddScreen<InGameScreen>(game, false, true);
 	}
 
@@ -120,7 +121,7 @@ public static class MenuScene
 		Label(result, "Coins", "GameCoinsCollected");
 		Label(result, "HighScore", "HighScore");
 		var flag = Obj("HighScoreFlag", result);
-		Add<ActivatedUIData>(flag, new { dataName = "AttainedHighScore", activateObject = Label(flag, "NewHighScore").gameObject });
+		Add<ActivatedUIData>(flag, new { dataName = "AttainedHighScore", activateObject = Label(flag, "NewHighScore", text: "NEW HIGH SCORE").gameObject });
 		AddScreen<ResultScreen>(result, false, false, new { facebookButton = PostScore(result, "ResultPostScore", true) });
 	}
 
@@ -164,7 +165,7 @@ public static class MenuScene
 		var music = Add<UISlider>(Obj("MusicSlider", main));
 		var sfx = Add<UISlider>(Obj("SfxSlider", main));
 		var screen = AddScreen<SettingsScreen>(settings, false, false, new { musicSlider = music, sfxSlider = sfx, loginText = Label(main, "LoginText"), userNameText = Label(main, "UserName"),
-			cheatButton = Obj("CheatButton", main), loginFacebookButton = Obj("LoginFacebookButton", main), mainSubScreen = main, creditsSubScreen = Obj("Credits", settings) });
+			cheatButton = Obj("CheatButton", main), loginFacebookButton = Obj("LoginFacebookButton", main), mainSubScreen = main, creditsSubScreen = Label(Obj("Credits", settings), "Title", text: "Credits").transform.parent.gameObject });
 		music.onChange.Add(new EventDelegate(screen, "ChangeMusicVolume"));
 		sfx.onChange.Add(new EventDelegate(screen, "ChangeSfxVolume"));
 	}
@@ -208,10 +209,11 @@ public static class MenuScene
 		return button;
 	}
 
-	// A label, showing the UIDataManager value of key when one is given.
-	static UILabel Label(GameObject parent, string name, string key = null)
+	// A label, showing the UIDataManager value of key when one is given, or a fixed text.
+	static UILabel Label(GameObject parent, string name, string key = null, string text = "")
 	{
 		var label = Add<UILabel>(Obj(name, parent));
+		label.text = text;
 		if (key != null) Add<DefaultUIData>(label.gameObject, new { dataName = key, label });
 		return label;
 	}

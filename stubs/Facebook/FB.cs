@@ -1,5 +1,6 @@
 // Stand-in for the Facebook SDK's FB entry point (sign-in service): answers from the local test user in profile.json.
 // Init answers at once, signed out; Login signs that user in; API answers the Graph paths the code asks from the profile.
+// Feed and AppRequest answer success and write the text posted to the log, one line each.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -88,12 +89,14 @@ public static class FB
 	public static void Feed(string toId, string link, string linkName, string linkCaption, string linkDescription, string picture,
 		string mediaSource, string actionName, string actionLink, string reference, Dictionary<string, string[]> properties, FacebookDelegate callback)
 	{
+		Debug.Log("Facebook feed post: " + (linkName + " " + linkCaption).Replace("\n", " ") + " " + link);
 		Answer(callback, new Dictionary<string, object> { { "id", User.id + "_" + nextId++ } });
 	}
 
 	public static void AppRequest(string message, string[] to = null, List<object> filters = null, string[] excludeIds = null,
 		int? maxRecipients = null, string data = "", string title = "", FacebookDelegate callback = null)
 	{
+		Debug.Log("Facebook app request: " + title + ": " + message.Replace("\n", " "));
 		Answer(callback, new Dictionary<string, object> { { "request", (nextId++).ToString() } });
 	}
 

@@ -1,7 +1,7 @@
 // Stand-in for the game's leaderboard web server: a small HTTP server on a loopback port. WWW reaches it through
 // the http_proxy variable, so it takes proxy-style request lines (GET http://host/path?query) and plain ones alike.
-// postlb.php keeps each player's best score in memory; querylb.php answers the board, best first, with the asking
-// user's rank and score.
+// postlb.php keeps each player's best score in memory and writes each score it takes to the log; querylb.php answers
+// the board, best first, with the asking user's rank and score.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -93,6 +93,7 @@ public class LeaderboardServer
 				if (!args.TryGetValue("facebook_id", out facebookId) || facebookId == "" || !args.TryGetValue("score", out score) || !int.TryParse(score, out value)) return null;
 				int best;
 				if (!board.TryGetValue(facebookId, out best) || value > best) board[facebookId] = value;
+				Console.WriteLine("Leaderboard " + id + " took score " + value + " from " + facebookId);
 				return "{\"status\":\"ok\"}";
 			}
 			if (!path.EndsWith("/leaderboards/querylb.php") || !args.TryGetValue("querytype", out type)) return null;
