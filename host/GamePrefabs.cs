@@ -108,7 +108,7 @@ public static class GamePrefabs
 			});
 	}
 
-	// Obstacles: deadly child colliders tagged car, barrier or manhole; a Safe roof's pivot sits below the runner's so a hit lands on it.
+	// Obstacles: deadly child colliders tagged car, barrier or manhole, and the MMDA; a Safe roof's pivot sits below the runner's so a hit lands on it.
 	static void Obstacles()
 	{
 		Action<GameObject> car = go =>
@@ -133,6 +133,13 @@ public static class GamePrefabs
 			Build.Add<CoinObstaclePopulator>(go, new { jumpVelocity = 4f, gravity = -9.81f, distancePerCoin = 0.5f, forwardVector = Vector3.forward, forwardVelocity = 5f, coinContainer = Build.Obj("Coins", go).transform });
 		});
 		Res("Obstacle/Manhole", go => Box(go, "Hole", "manhole", Vector3.zero, new Vector3(0.5f, 0.05f, 0.5f)));
+		// The MMDA enforcer: its own deadly collider, following the runner's lane; it steps aside by hitOffset once hit.
+		Res("Obstacle/MMDA", go =>
+		{
+			go.tag = "mmda";
+			Build.Add<BoxCollider>(go, new { size = new Vector3(0.4f, 1.6f, 0.4f), center = new Vector3(0, 0.8f, 0) });
+			Build.Add<MMDABehaviour>(go, new { targetRigidbody = Build.Add<Rigidbody>(go, new { isKinematic = true }), animator = Build.Add<Animator>(go), hitOffset = new Vector3(0.02f, 0, 0) });
+		});
 	}
 
 	// A straight track piece: one LineSegment along z, with its lengths worked out as the editor stores them.
@@ -167,7 +174,8 @@ public static class GamePrefabs
 		Res("EnvironmentLayout/" + name, go =>
 		{
 			Build.Add<LevelSegment>(go, new { segmentID = id, endSegmentID = 1, probabilityWeight = weight, startAlignmentOffset = Vector3.zero, endAlignmentOffset = new Vector3(0, 0, PieceLength), linePath = Track(go) });
-			Box(go, "Ground", "Ground", new Vector3(0, -0.05f, PieceLength / 2), new Vector3(3f, 0.1f, PieceLength));
+			var ground = Box(go, "Ground", "Ground", new Vector3(0, -0.05f, PieceLength / 2), new Vector3(3f, 0.1f, PieceLength)).gameObject;
+			Build.Add<GroundTextureRandomizer>(ground, new { groundMaterials = new[] { new Material("Asphalt"), new Material("Cracked asphalt") }, targetRenderer = Build.Add<Renderer>(ground) });
 		});
 	}
 
@@ -176,7 +184,7 @@ public static class GamePrefabs
 	{
 		ObstacleLayout("StartingLane", 0, ("CoinLine", 1, 4f));
 		ObstacleLayout("Street1", 1, ("CoinLine", 1, 1f), ("Car", 0, 5f), ("PowerUp", 2, 7f));
-		ObstacleLayout("Street2", 1, ("Manhole", 2, 3f), ("Barrier", 1, 5f), ("PowerUp", 0, 6f));
+		ObstacleLayout("Street2", 1, ("Manhole", 2, 3f), ("Barrier", 1, 5f), ("PowerUp", 0, 6f), ("MMDA", 1, 9f));
 		ObstacleLayout("Street3", 1, ("CoinLine", 0, 1f), ("MovingCar", 2, 4f), ("PowerUp", 1, 8f));
 		ObstacleLayout("Street4", 1, ("CoinLine", 2, 1f), ("Manhole", 0, 4f), ("Car", 1, 6f), ("PowerUp", 2, 8f));
 		ObstacleLayout("Avenue1", 2, ("CoinLine", 1, 1f), ("Car", 0, 3f), ("Car", 2, 3f), ("PowerUp", 1, 8f));

@@ -131,7 +131,8 @@ public class Host
 
 	// The active screens, top first, with their active labels, sliders and disabled buttons; in a run the distance, coins
 	// and multiplier, the runner's lane, speed and running modifiers and the ability button; the character and costume on
-	// show, the music playing, and every UI value that is set, by key. During the splash, the splash object on show.
+	// show, the music playing, the target frame rate, and every UI value that is set, by key. During the splash, the splash
+	// object on show.
 	public static string Show()
 	{
 		var manager = UIScreenManager.Instance;
@@ -165,6 +166,7 @@ public class Host
 		var sound = typeof(SoundManager).GetField("SINGLE_INSTANCE", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
 		var music = sound != null ? (AudioSource)Build.GetField(sound, "musicAudioSource") : null;
 		if (music != null && music.isPlaying) lines.Add("  music: " + music.clip.name);
+		if (Application.targetFrameRate > 0) lines.Add("  frame rate: " + Application.targetFrameRate);
 		lines.AddRange(values.Where(v => v.Value != "").OrderBy(v => v.Key, StringComparer.Ordinal).Select(v => "  " + v.Key + " = " + v.Value));
 		return string.Join(Environment.NewLine, lines);
 	}

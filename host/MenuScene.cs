@@ -20,11 +20,13 @@ public static class MenuScene
 		Add<PluginStarter>(plugins);
 		Add<ChartboostHandler>(Obj("ChartboostHandler"));
 
-		// The UI root: the camera's listener, ApplicationMain and the menu background
+		// The UI root: its panel, the camera's listener, ApplicationMain and the menu background, widened on a wide screen
 		var ui = Obj("UI Root");
 		var listener = Add<AudioListener>(Obj("Camera", ui));
 		Add<ApplicationMain>(Obj("ApplicationMain"), new { gameplayManagerPrefab = gameplayPrefab, audioListener = listener, versionNumber = "1.0.0" });
-		Add<DefaultUIVisibility>(Obj("Background", ui), new { visibilityID = "Background" });
+		var background = Obj("Background", ui);
+		Add<DefaultUIVisibility>(background, new { visibilityID = "Background" });
+		Add<AdjustWigdetToScreenWidth>(background, new { panel = Add<UIPanel>(ui), widget = Add<UITexture>(background, new { mWidth = 2048, mHeight = 1536 }), aspectRatio = 4f / 3f });
 
 		// The screens, each named as the code shows it; UIAssembler adds those of a run from the in-game scene
 		Add<UIAssembler>(Obj("UIAssembler"));
@@ -76,7 +78,9 @@ public static class MenuScene
 	{
 		var game = Obj("InGame", ui);
 		var countdown = Obj("CountdownTimer", game);
-		Add<DefaultUIVisibility>(countdown, new { visibilityID = "CoundownTimer" });
+		var showClip = new AnimationClip("countdown_show", 0.25f);
+		var hideClip = new AnimationClip("countdown_hide", 0.5f);
+		Add<AnimatingUIVisibility>(countdown, new { visibilityID = "CoundownTimer", anim = Add<Animation>(countdown, new { clips = new[] { showClip, hideClip } }), showClip, hideClip, hideAfterAnimation = true });
 		Label(countdown, "Countdown", "GameCountdown");
 		var prestart = Obj("PrestartPowerup", game);
 		Add<DefaultUIVisibility>(prestart, new { visibilityID = "PrestartPowerup" });

@@ -1,6 +1,6 @@
-// The scenes the host builds in place of the Unity editor's: the first scene, whose InitialSceneLoader loads the splash,
-// whose SplashUIHelper loads the preloader, whose AssetPreloader loads main_menu, whose UIAssembler adds the in-game
-// scene; the prefabs the code loads are registered under their Resources paths.
+// The scenes the host builds in place of the Unity editor's: the first scene, whose FpsInitializer sets the frame rate
+// and whose InitialSceneLoader loads the splash, whose SplashUIHelper loads the preloader, whose AssetPreloader loads
+// main_menu, whose UIAssembler adds the in-game scene; the prefabs the code loads are registered under their Resources paths.
 using UnityEngine;
 
 public static class Scenes
@@ -9,7 +9,12 @@ public static class Scenes
 
 	public static void Register()
 	{
-		Engine.RegisterScene(First, () => Build.Add<InitialSceneLoader>(Build.Obj("InitialSceneLoader"), new { sceneToLoad = "splash" }));
+		Engine.RegisterScene(First, () =>
+		{
+			Build.Add<InitialSceneLoader>(Build.Obj("InitialSceneLoader"), new { sceneToLoad = "splash" });
+			var fps = Build.Obj("FpsInitializer");
+			Build.Add<FpsInitializer>(fps, new { fps = 60, hudGuiText = Build.Add<GUIText>(fps), hudFPS = Build.Add<HUDFPS>(fps) });
+		});
 		Engine.RegisterScene("splash", () =>
 		{
 			var splash = Build.Obj("Splash");

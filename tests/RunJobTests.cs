@@ -83,6 +83,8 @@ public class RunJobTests : GameTest
 		var counts = new[] { "3", "2", "1", "GO!" }.Select(c => { host.Frames(c == "3" ? 150 : 60); return Value("GameCountdown"); });
 		Assert.Equal(new[] { "3", "2", "1", "GO!" }, counts.ToArray());
 		Assert.Equal("InGame", TopScreen);
+		Assert.Equal("GO!", Text("InGame/CountdownTimer/Countdown"));
+		Run("frames 31");
 		Assert.False(Shown("CountdownTimer"));
 		Assert.Equal(5f, Speed);
 		Run("frames 4200");
@@ -98,6 +100,30 @@ public class RunJobTests : GameTest
 		Crash();
 		Assert.True(int.Parse(Value("GameTotalScore")) >= int.Parse(Value("GameDistanceTravelled")));
 		Assert.True(int.Parse(Value("GameDistanceTravelled")) > 900);
+		Clean();
+	}
+
+	[Fact]
+	public void Job03_TheMmdaFollowsTheRunnersLanePausesWithTheGameAndKillsOnAHit()
+	{
+		Go();
+		MMDABehaviour mmda = null;
+		for (int i = 0; i < 1000 && mmda == null; i++)
+		{
+			host.Frames(10);
+			mmda = Object.FindObjectsOfType<MMDABehaviour>().FirstOrDefault(m => m.transform.position.z > Runner.position.z + 2);
+		}
+		Run("key LeftArrow\nframes 20");
+		Assert.Equal(Runner.position.x, mmda.transform.position.x, 3);
+		var animator = mmda.GetComponent<Animator>();
+		Run("tap InGame Pause");
+		Assert.Equal(0f, animator.speed);
+		Run("tap Pause Resume\nframes 250");
+		Assert.Equal(1f, animator.speed);
+		Run("hit mmda");
+		Assert.Equal("Revive", TopScreen);
+		Assert.Contains("cause-of-death-mmda", TSPlugin.loggedEvents);
+		Assert.False(mmda.collider.enabled);
 		Clean();
 	}
 
