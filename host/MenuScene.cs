@@ -1,5 +1,4 @@
 // The main_menu scene: the managers, the services and the menu's screens; the in-game scene: the screens of a run.
-using System.Linq;
 using UnityEngine;
 
 public static class MenuScene
@@ -35,7 +34,9 @@ public static class MenuScene
 		PurchaseCoins(ui);
 		Settings(ui);
 		var tutorial = Obj("Tutorial", ui);
-		AddScreen<TutorialScreen>(tutorial, true, false, new { tutorialPages = new[] { 1, 2, 3 }.Select(i => Label(Obj("Page" + i, tutorial), "Title", text: "How to play " + i + "/3").transform.parent.gameObject).ToArray(),
+		var pages = new[] { Obj("Page1", tutorial), Obj("Page2", tutorial), Obj("Page3", tutorial) };
+		for (int i = 0; i < pages.Length; i++) Label(pages[i], "Title", text: "How to play " + (i + 1) + "/3");
+		AddScreen<TutorialScreen>(tutorial, true, false, new { tutorialPages = pages,
 			nextButton = Obj("NextButton", tutorial), backButton = Obj("BackButton", tutorial) });
 		var dialog = Obj("MessageDialog", ui);
 		AddScreen<MessageDialogScreen>(dialog, true, false, new { label = Label(dialog, "Message"), yesButton = Obj("YesButton", dialog), noButton = Obj("NoButton", dialog), okButton = Obj("OkButton", dialog) });
@@ -168,8 +169,10 @@ public static class MenuScene
 		var main = Obj("Main", settings);
 		var music = Add<UISlider>(Obj("MusicSlider", main));
 		var sfx = Add<UISlider>(Obj("SfxSlider", main));
+		var credits = Obj("Credits", settings);
+		Label(credits, "Title", text: "Credits");
 		var screen = AddScreen<SettingsScreen>(settings, false, false, new { musicSlider = music, sfxSlider = sfx, loginText = Label(main, "LoginText"), userNameText = Label(main, "UserName"),
-			cheatButton = Obj("CheatButton", main), loginFacebookButton = Obj("LoginFacebookButton", main), mainSubScreen = main, creditsSubScreen = Label(Obj("Credits", settings), "Title", text: "Credits").transform.parent.gameObject });
+			cheatButton = Obj("CheatButton", main), loginFacebookButton = Obj("LoginFacebookButton", main), mainSubScreen = main, creditsSubScreen = credits });
 		music.onChange.Add(new EventDelegate(screen, "ChangeMusicVolume"));
 		sfx.onChange.Add(new EventDelegate(screen, "ChangeSfxVolume"));
 	}
