@@ -97,7 +97,9 @@ public abstract class GameTest : IDisposable
 		return values.TryGetValue(key, out value) ? value : null;
 	}
 
-	protected string TopScreen { get { return Host.Show().Split('\n')[0].Replace("screens: ", "").Split(',')[0].Trim(); } }
+	// The first line of `show`: the active screens, top first.
+	protected string Screens { get { return Host.Show().Split('\n')[0].Trim(); } }
+	protected string TopScreen { get { return Screens.Replace("screens: ", "").Split(',')[0].Trim(); } }
 	protected string Log { get { return log.ToString(); } }
 	protected void NoErrors() { Assert.Empty(UnityEngine.Debug.errors); }
 }

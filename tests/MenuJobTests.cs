@@ -271,11 +271,11 @@ public class MenuJobTests : GameTest
 
 		// A restart from Pause past milage 3: the blocker replaces Pause and the run, then the new run shows alone.
 		Run("tap MainMenu Play\nframes 400\ntap InGame Pause\ntap Pause Restart");
-		Assert.Equal("screens: ScreenBlocker", Host.Show().Split('\n')[0].Trim());
+		Assert.Equal("screens: ScreenBlocker", Screens);
 		Run("frames 30");
-		Assert.Equal("screens: InGame", Host.Show().Split('\n')[0].Trim());
+		Assert.Equal("screens: InGame", Screens);
 		Run("frames 300\ntap InGame Pause\ntap Pause Resume");
-		Assert.Equal("screens: InGame", Host.Show().Split('\n')[0].Trim());
+		Assert.Equal("screens: InGame", Screens);
 		Assert.DoesNotContain("cannot:", Log);
 		Assert.Equal(0, PlayerPrefs.GetInt("Milage"));
 		NoErrors();
