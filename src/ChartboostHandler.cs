@@ -27,6 +27,9 @@ public class ChartboostHandler : MonoBehaviour {
 
 	void OnDestroy(){
 		afterInterstitialAction = null;	
+		CBManager.didCloseInterstitialEvent -= InterstitialCallback;
+		CBManager.didFailToLoadInterstitialEvent -= InterstitialCallback;
+		CBManager.didDismissInterstitialEvent -= RecacheInterstitialCallback;
 	}
 
 	IEnumerator InterstitialTimeOut(){

@@ -127,6 +127,10 @@ public class FacebookObjectAdapter : MonoBehaviour {
 	
 	private void OnFBLogin(FBResult fbResult) {
 		isProcessing =false;
+		if (fbResult.Error != null || !FB.IsLoggedIn) {
+			Debug.Log(fbResult.Error);
+			return;
+		}
 		Debug.Log("User " + FB.UserId + " has logged in!");
 		initializeFacebookUser();
 	}
@@ -138,9 +142,9 @@ public class FacebookObjectAdapter : MonoBehaviour {
 			as Dictionary<string, object>;
 		object obj;
 		
-		if (dict.TryGetValue("cancelled", out obj)) {
+		if (dict != null && dict.TryGetValue("cancelled", out obj)) {
 			Debug.Log("Request Cancelled");	
-		} else if(dict.TryGetValue("request", out obj)) {
+		} else if(dict != null && dict.TryGetValue("request", out obj)) {
 			Debug.Log ("Request Sent");
 		}
 	}

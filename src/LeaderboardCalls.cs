@@ -24,6 +24,8 @@ public class LeaderboardCalls
         WWW www = new WWW(webServer + "leaderboards/querylb.php" + "?" + param);
         yield return www;
         Debug.Log("Database Query LB Result" + www.text);
+        if (www.error != null)
+            yield break;
 
         JSONNode ret = JSON.Parse(www.text);
         callback(ret);
@@ -41,6 +43,8 @@ public class LeaderboardCalls
         WWW www = new WWW(webServer + "leaderboards/querylb.php" + "?" + param);
         yield return www;
         Debug.Log("Database Query LB Result" + www.text);
+        if (www.error != null)
+            yield break;
 
         JSONNode ret = JSON.Parse(www.text);
         callback(ret);
@@ -58,6 +62,8 @@ public class LeaderboardCalls
         WWW www = new WWW(webServer + "leaderboards/querylb.php" + "?" + param);
         yield return www;
         Debug.Log("Database Query LB Result" + www.text);
+        if (www.error != null)
+            yield break;
 
         JSONNode ret = JSON.Parse(www.text);
         callback(ret);

@@ -84,7 +84,7 @@ public class LeaderboardsHandler : MonoBehaviour
         #endregion
 
         #region Global Leaderboards
-        StartCoroutine(LeaderboardCalls.QueryAllEntries("1", delegate (JSONNode result)
+        StartCoroutine(LeaderboardCalls.QueryLeaderboardEntries("1", delegate (JSONNode result)
         {
             for (int i = 0; i < result["leaderboards"].Count; i++)
             {

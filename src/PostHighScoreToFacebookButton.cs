@@ -14,7 +14,6 @@ public class PostHighScoreToFacebookButton : MonoBehaviour
 	{
 		processing = true;
 		PostHighScoreToFacebook();
-		RewardPlayer();
 	}
 
 	void OnEnable()
@@ -49,6 +48,7 @@ public class PostHighScoreToFacebookButton : MonoBehaviour
 				}
 				else
 				{
+					RewardPlayer();
 				}
 			};
 

@@ -180,7 +180,14 @@ public class MenuJobTests : GameTest
 	public void Job17_SettingsLoginLabelsFollowTheLoginWhileShown()
 	{
 		Start();
-		Run("tap UIScreenManager Show Settings\ntap Settings LoginToFacebook");
+		Run("tap UIScreenManager Show Settings");
+		// The login dialog cancelled: the SDK answers signed out, and nobody is logged in.
+		Engine.Invoke(FacebookObjectAdapter.Instance, "OnFBLogin", new FBResult("{\"is_logged_in\":false}"));
+		Run("frames 1");
+		Assert.Equal("Login to Facebook", Text("Settings/Main/LoginText"));
+		Assert.Equal("", Text("Settings/Main/UserName"));
+
+		Run("tap Settings LoginToFacebook");
 		Assert.Equal("Logout from Facebook", Text("Settings/Main/LoginText"));
 		Assert.Equal("User: Juan Dela Cruz", Text("Settings/Main/UserName"));
 		Run("tap Settings LoginToFacebook");
@@ -236,6 +243,12 @@ public class MenuJobTests : GameTest
 		LeaderboardsHandler.Instance.StartCoroutine(LeaderboardCalls.QueryAllEntries("1", result => board = result));
 		for (int i = 0; i < 300 && board == null; i++) Run("frames 1");
 		Assert.Equal(score, board["userscore"].Value);
+		// The global board holds every player's entry, not only the signed-in user's.
+		var other = new WWW("http://leaderboard.example/ManilaRush/leaderboards/postlb.php?leaderboard_id=1&facebook_id=1000000000009&score=7");
+		for (int i = 0; i < 300 && !other.isDone; i++) Run("frames 1");
+		LeaderboardsHandler.Instance.UpdateLeaderboardsData();
+		for (int i = 0; i < 300 && !LeaderboardsHandler.Instance.IsNeedRefresh("Global"); i++) Run("frames 1");
+		Assert.Contains("1000000000009|7", LeaderboardsHandler.Instance.GetLeaderboardsData("Global"));
 
 		Run("tap Result MainMenu\nframes 5\ntap FacebookGameHandler Login");
 		Assert.Equal("0", Value("HighScore"));

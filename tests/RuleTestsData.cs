@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using PluginObject.FacebookHelper;
 using Source.EventLogger;
 using UnityEngine;
@@ -149,5 +150,16 @@ public class RuleTestsData : GameTest
 		Assert.StartsWith("/42/picture?", url(128, 64, "square"));
 		Assert.Equal("height=64&type=square&width=128", query(url(128, 64, "square")));
 		Assert.Equal("height=64", query(url(null, 64, null)));
+	}
+
+	[Fact]
+	public void AFailedUserDetailsRequestStillCompletesTheLogin()
+	{
+		var user = new FacebookUser();
+		FacebookUser loggedIn = null;
+		user.API_GetInitialUserDetails("42", new FacebookUser.PicDetails(), u => loggedIn = u, null, null);
+		loggedIn = null;
+		typeof(FacebookUser).GetMethod("InitialUserDetails", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(user, new object[] { new FBResult("", "Network error") });
+		Assert.Same(user, loggedIn);
 	}
 }

@@ -1,7 +1,8 @@
 // Stand-in for the game's leaderboard web server: a small HTTP server on a loopback port. WWW reaches it through
 // the http_proxy variable, so it takes proxy-style request lines (GET http://host/path?query) and plain ones alike.
 // postlb.php keeps each player's best score in memory and writes each score it takes to the log; querylb.php answers
-// the board, best first, with the asking user's rank and score.
+// the board, best first (all of it, the asking user's entries or the listed ids, by query type), with the asking
+// user's rank and score.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -106,7 +107,8 @@ public class LeaderboardServer
 				var wanted = (args.TryGetValue("facebook_ids", out ids) ? ids : "").Trim('[', ']').Split(',').Select(s => s.Trim());
 				entries = entries.Where(e => wanted.Contains(e.Key));
 			}
-			else if (type != "allentry_query" && type != "userentry_query") return null;
+			else if (type == "userentry_query") entries = entries.Where(e => e.Key == user);
+			else if (type != "allentry_query") return null;
 			return JsonSerializer.Serialize(new Dictionary<string, object>
 			{
 				{ "leaderboards", entries.Select(e => new Dictionary<string, object> { { "facebook_id", e.Key }, { "score", e.Value } }).ToList() },

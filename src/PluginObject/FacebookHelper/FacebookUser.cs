@@ -160,11 +160,11 @@ namespace PluginObject.FacebookHelper {
 			Dictionary<string, object> dic = Json.Deserialize(fbResult.Text) as Dictionary<string, object>;
 
 			object objResult;
-			if(dic.TryGetValue("first_name", out objResult)){
+			if(dic != null && dic.TryGetValue("first_name", out objResult)){
 				firstName = (string)objResult;
 			}
 			
-			if(dic.TryGetValue("last_name", out objResult)){
+			if(dic != null && dic.TryGetValue("last_name", out objResult)){
 				lastName = (string) objResult;
 			}
 
