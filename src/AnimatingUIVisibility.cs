@@ -28,6 +28,7 @@ public class AnimatingUIVisibility : UIVisibilityManager.UIVisibility
     
     public override void Show()
     {
+        StopAllCoroutines();
         anim.gameObject.SetActive(true);
         anim.clip = showClip;
         // Rewinding before Play restarts the clip from its start, even if it is already playing.
@@ -48,6 +49,7 @@ public class AnimatingUIVisibility : UIVisibilityManager.UIVisibility
 
     public override void FastShow()
     {
+        StopAllCoroutines();
         anim.gameObject.SetActive(true);
         anim.clip = showClip;
         anim.Rewind();

@@ -383,7 +383,9 @@ public class RunJobTests : GameTest
 	public void Job11_PauseByTapEscapeOrSuspendThenResumeRestartOrMainMenu()
 	{
 		Go();
-		Run("tap InGame Pause");
+		Run("tap InGame Pause\ntap Pause Resume\nframes 30");
+		Assert.True(Shown("CountdownTimer"));
+		Run("frames 180\ntap InGame Pause");
 		Assert.Equal("Pause", TopScreen);
 		string distance = Text("InGame/DistanceCoins/Distance");
 		Run("frames 60");

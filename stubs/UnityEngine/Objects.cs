@@ -203,6 +203,8 @@ namespace UnityEngine
 		{
 			foreach (var c in coroutines) if (c.methodName == methodName) c.done = true;
 		}
+
+		public void StopAllCoroutines() { foreach (var c in coroutines) c.done = true; }
 	}
 
 	public class Transform : Component, IEnumerable
