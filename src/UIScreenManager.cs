@@ -53,7 +53,7 @@ public class UIScreenManager : MonoBehaviour
 
 	IEnumerator BackCoroutine() {
 		isBackAllowed = false;
-		activeScreens[0].OnBack();
+		Back();
 		yield return new WaitForSeconds(0.75f);
 		isBackAllowed = true;
 	}

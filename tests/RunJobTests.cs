@@ -415,8 +415,8 @@ public class RunJobTests : GameTest
 	[Fact]
 	public void Job20_EscapeWalksBackThroughTheScreensAndOnTheMenuAsksToQuit()
 	{
-		Start();
-		Run("tap UIScreenManager Show Settings\ntap Settings ShowCreditsSubScreen");
+		Start(frames: 67);
+		Run("key Escape\nframes 50\ntap UIScreenManager Show Settings\ntap Settings ShowCreditsSubScreen");
 		Assert.True(Shown("Credits"));
 		Run("key Escape\nframes 50");
 		Assert.Equal("Settings", TopScreen);
