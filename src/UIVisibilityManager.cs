@@ -113,7 +113,7 @@ public class UIVisibilityManager : MonoBehaviour
 			UIVisibilityManager.Instance.Add(this);
 		}
 
-		protected virtual void OnDestory() {
+		protected virtual void OnDestroy() {
 			if (UIVisibilityManager.Instance != null) {
 				UIVisibilityManager.Instance.Remove(this);
 			}
