@@ -113,6 +113,7 @@ public class UIInGameDataManager
         distanceTravelled = 0;
         goldCollected = 0;
         multiplier = 1;
+        multiplierPercent = 0;
 
         SoundManager.GetInstance().PlayLoopingMusic();
 
@@ -126,7 +127,7 @@ public class UIInGameDataManager
             // Every property setter and RestartSession routes through this one refresh.
             UIInGameRef.UpdateUI();
         }
-        catch (UnityException)
+        catch (System.NullReferenceException)
         {
             Debug.LogWarning("UIInGameRef is null!");
         }
