@@ -281,6 +281,7 @@ public class ShopScreen : UIScreenManager.UIScreen
 			else
 			{
 				ShowNotEnoughCoins();
+				return;
 			}
 		}
 		else
@@ -299,7 +300,7 @@ public class ShopScreen : UIScreenManager.UIScreen
 			}
 		}
 
-		// Reached after a purchase, a shortfall dialog or an equip toggle.
+		// Reached after a purchase or an equip toggle.
 		ApplicationMain.Instance.hasAction = true;
 	}
 
