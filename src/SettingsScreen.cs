@@ -105,6 +105,10 @@ public class SettingsScreen : UIScreenManager.UIScreen
 	public void ShowMainSubScreen()
 	{
 		userNameText.text = string.Empty;
+		if (FacebookGameHandler.Instance != null && FacebookGameHandler.Instance.IsLoggedIn)
+		{
+			OnLogin();
+		}
 		creditsSubScreen.SetActive(false);
 		mainSubScreen.SetActive(true);
 	}
