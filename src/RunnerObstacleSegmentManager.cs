@@ -20,6 +20,7 @@ public class RunnerObstacleSegmentManager : AbstractSegmentSelectionManager<int>
         TickSpawnSegments();
 
         string segment = string.Empty;
+        string[] segmentNames;
         do
         {
             if (sessionDistance <= 500)
@@ -35,7 +36,7 @@ public class RunnerObstacleSegmentManager : AbstractSegmentSelectionManager<int>
                 id = Random.Range(1, 4);
             }
 
-            string[] segmentNames = GetSegmentNames(id);
+            segmentNames = GetSegmentNames(id);
             if (segmentNames == null)
             {
                 return null;
@@ -43,7 +44,8 @@ public class RunnerObstacleSegmentManager : AbstractSegmentSelectionManager<int>
 
             segment = segmentNames[Random.Range(0, segmentNames.Length)];
 
-        } while (!IsUnique(segment));
+        } while (!IsUnique(segment)
+                 && System.Array.Exists(segmentNames, name => !spawnedSegments.Exists(spawned => spawned.segmentName.Equals(name))));
 
         return segment;
     }

@@ -114,6 +114,11 @@ public class RuleTestsLevel : GameTest
 		Assert.All(easy, p => Assert.StartsWith("a", p));
 		Assert.Equal(4, easy.Take(4).Distinct().Count());
 		Assert.Equal(easy.Take(4), easy.Skip(4));
+		var few = new RunnerObstacleSegmentManager();
+		foreach (var n in new[] { "a1", "a2", "a3" }) few.AddSegmentNames(1, n);
+		var fewPicks = System.Threading.Tasks.Task.Run(() => Enumerable.Range(0, 8).Select(i => few.GetNextSegment(0)).ToList());
+		Assert.True(fewPicks.Wait(2000), "three recent pieces and a group of three must not hang the picker");
+		Assert.Equal(3, fewPicks.Result.Take(3).Distinct().Count());
 
 		score.TickMovement(600);
 		var middle = Enumerable.Range(0, 60).Select(i => picker.GetNextSegment(0)).ToList();
