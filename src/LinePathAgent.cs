@@ -29,7 +29,11 @@ public class LinePathAgent : MonoBehaviour
     {
         get
         {
-            return pathList[Index].Orentation;
+            if(pathList.Count == 0)
+            {
+                return transform.rotation;
+            }
+            return pathList[Mathf.Min(Index, pathList.Count - 1)].Orentation;
         }
     }
     

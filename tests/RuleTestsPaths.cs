@@ -133,6 +133,7 @@ public class RuleTestsPaths : GameTest
 		Near(Vector3.zero, agent.transform.position);
 		agent.MoveToDistance(50);
 		Near(new Vector3(6, 0, 4), agent.transform.position);
+		Near(Vector3.right, agent.Orientation * Vector3.forward);
 
 		agent.MoveToDistance(1);
 		Engine.Tick(0.5f);
@@ -145,6 +146,7 @@ public class RuleTestsPaths : GameTest
 		agent.ClearPath();
 		agent.Move();
 		Near(new Vector3(0, 0, 3), agent.transform.position);
+		Assert.Equal(agent.transform.rotation, agent.Orientation);
 	}
 
 	[Fact]
