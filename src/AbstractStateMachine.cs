@@ -93,6 +93,9 @@ public abstract class AbstractStateMachine : MonoBehaviour
             stateList.Add(new State { stateID = stateID, stateObject = monoScript });
             stateObjects = stateList.ToArray();
         }
+
+        if (stateFunctionDictionary != null)
+            AddStateFunction(Enum.ToObject(GetStateType(), stateID) as Enum, monoScript as IStateFunctions);
     }
 
     public void RemoveStateObject(int stateID)
@@ -104,6 +107,8 @@ public abstract class AbstractStateMachine : MonoBehaviour
             {
                 stateList.RemoveAt(i);
                 stateObjects = stateList.ToArray();
+                if (stateFunctionDictionary != null)
+                    stateFunctionDictionary.Remove(Enum.ToObject(GetStateType(), stateID) as Enum);
                 return;
             }
         }

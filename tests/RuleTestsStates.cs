@@ -62,8 +62,12 @@ public class RuleTestsStates : GameTest
 		machine.AddStateObject(1, play);
 		machine.AddStateObject(4, play);
 		Assert.Equal(new[] { 1, 2, 4 }, Array.ConvertAll(machine.stateObjects, s => s.stateID));
+		machine.ChangeState(GameplayStateMachine.GameState.Restart);
+		Assert.Equal("start Stopped>Restart", play.calls[play.calls.Count - 1]);
 		machine.RemoveStateObject(1);
 		Assert.Equal(new[] { 2, 4 }, Array.ConvertAll(machine.stateObjects, s => s.stateID));
+		machine.ChangeState(GameplayStateMachine.GameState.Intro);
+		Assert.Equal(3, intro.calls.Count);
 	}
 
 	[Fact]
