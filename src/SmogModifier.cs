@@ -63,6 +63,7 @@ public class SmogModifier : MonoBehaviour, IPropertyModifier {
 			Color fogColor = Color.Lerp(smogColor, oldFogColor, duration/smogAnimationDuration);
 
 			RenderSettings.fogEndDistance = fogStartDistance;
+			RenderSettings.fogColor = fogColor;
 			
 			yield return null;
 		} while(fogStartDistance > nearFogDistance);
@@ -77,6 +78,8 @@ public class SmogModifier : MonoBehaviour, IPropertyModifier {
 			duration = Mathf.Clamp(duration + Time.deltaTime, 0f, smogAnimationDuration);
 			
 			fogStartDistance = Mathf.Lerp(nearFogDistance, oldFogStart, duration/smogAnimationDuration);
+			RenderSettings.fogEndDistance = fogStartDistance;
+			RenderSettings.fogColor = Color.Lerp(fogColor, oldFogColor, duration/smogAnimationDuration);
 			
 			yield return null;
 		} while(fogStartDistance < oldFogStart);

@@ -131,6 +131,11 @@ public class RuleTestsStates : GameTest
 		Assert.Empty(script.GetActiveModifiers());
 		Assert.Equal("end", a.calls[a.calls.Count - 1]);
 		Assert.Equal("end", b.calls[b.calls.Count - 1]);
+
+		var smog = Build.Add<SmogModifier>(Build.Obj("Smog"), new { smogColor = new Color(1, 0, 0) });
+		smog.StartModifier();
+		Engine.Tick(3f);
+		Assert.Equal(new Color(1, 0, 0), RenderSettings.fogColor);
 	}
 
 	PropertyModifierScript script;
