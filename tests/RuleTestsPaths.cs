@@ -147,6 +147,14 @@ public class RuleTestsPaths : GameTest
 		agent.Move();
 		Near(new Vector3(0, 0, 3), agent.transform.position);
 		Assert.Equal(agent.transform.rotation, agent.Orientation);
+
+		var turned = Build.Obj("Runner", Build.Obj("Turned"), active: false);
+		turned.transform.parent.rotation = Quaternion.Euler(0, 90, 0);
+		var runner = Build.Add<LineRunner>(turned, new { linePathAgent = turned.AddComponent<LinePathAgent>() });
+		turned.SetActive(true);
+		runner.SetLinePath(path);
+		Engine.Tick(Host.FrameTime);
+		Near(Vector3.forward, turned.transform.rotation * Vector3.forward);
 	}
 
 	[Fact]
