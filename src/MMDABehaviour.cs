@@ -59,7 +59,8 @@ public class MMDABehaviour : MonoBehaviour {
             return;
         }
 
-        float direction = Mathf.Clamp(Mathf.CeilToInt(playerTransform.position.x - oldPos.x), -1, 1);
+        float delta = playerTransform.position.x - oldPos.x;
+        float direction = Mathf.Clamp(delta < 0 ? Mathf.FloorToInt(delta) : Mathf.CeilToInt(delta), -1, 1);
         animator.SetFloat("Direction", direction);
 
         oldPos = transform.position;

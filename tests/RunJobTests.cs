@@ -113,9 +113,11 @@ public class RunJobTests : GameTest
 			host.Frames(10);
 			mmda = Object.FindObjectsOfType<MMDABehaviour>().FirstOrDefault(m => m.transform.position.z > Runner.position.z + 2);
 		}
-		Run("key LeftArrow\nframes 20");
-		Assert.Equal(Runner.position.x, mmda.transform.position.x, 3);
 		var animator = mmda.GetComponent<Animator>();
+		Run("key LeftArrow\nframes 3");
+		Assert.Equal(-1f, animator.GetFloat("Direction"));
+		Run("frames 17");
+		Assert.Equal(Runner.position.x, mmda.transform.position.x, 3);
 		Run("tap InGame Pause");
 		Assert.Equal(0f, animator.speed);
 		Run("tap Pause Resume\nframes 250");
