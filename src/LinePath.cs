@@ -66,8 +66,8 @@ public class LinePath : MonoBehaviour
                     lineSegments[i].GetPoint(this, 1 - ((distance - distanceCovered)/lineSegments[i].distance)));
             }
         }
-        // Past the end of the path, this falls back to the last segment's toPoint.
-        return lineSegments[lineSegments.Length - 1].toPoint;
+        // Past the end of the path, this falls back to the last segment's toPoint, in world space.
+        return transform.TransformPoint(lineSegments[lineSegments.Length - 1].toPoint);
     }
 
     /// <summary>

@@ -4,7 +4,7 @@ using System.Linq;
 
 public class PropertyModifierScript : MonoBehaviour {
 	public MonoBehaviour[] propertyModifiers;
-	private Dictionary<string, IPropertyModifier> propertyModifierList;
+	private Dictionary<string, IPropertyModifier> propertyModifierList = new Dictionary<string, IPropertyModifier>();
 	private List<IPropertyModifier> activeModifierList;
 	private bool isPaused;
 

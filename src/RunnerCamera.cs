@@ -62,7 +62,7 @@ public class RunnerCamera : MonoBehaviour {
 		Vector3 pointDifferance = localPoint - transform.localPosition;
 		movementDuration = Mathf.Clamp (movementDuration, float.Epsilon, float.MaxValue);
 		float speed = Mathf.Clamp (1/movementDuration * pointDifferance.sqrMagnitude,minMovementSpeed,float.MaxValue) * Time.deltaTime;
-		float dis = pointDifferance.sqrMagnitude;
+		float dis = pointDifferance.magnitude;
 		pointDifferance = pointDifferance.normalized;
 		pointDifferance *= Mathf.Min(speed,dis);
 		transform.localPosition += pointDifferance;

@@ -72,7 +72,7 @@ public class TouchInput : MonoBehaviour
                 ChangeTouchState(TouchState.Lifted);
             }
         }
-        else if (State != TouchState.Lifted && Input.touchCount == 0)
+        else if (State != TouchState.Lifted && (Input.touchCount == 0 || !hasStarted))
         {
             ChangeTouchState(TouchState.Lifted);
         }
