@@ -17,7 +17,7 @@ public class LeaderboardCalls
     /// </summary>
     /// <param name="leaderboardId">Leaderboard identifier.</param>
     /// <param name="callback">Callback.</param>
-    public static IEnumerator QueryAllEntries(string leaderboardId, Action<JSONNode> callback)
+    public static IEnumerator QueryUserEntries(string leaderboardId, Action<JSONNode> callback)
     {
         string param = "leaderboard_id=" + leaderboardId + "&querytype=userentry_query&user=" + FB.UserId;
         Debug.Log("Query all parameter: " + param);

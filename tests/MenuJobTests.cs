@@ -240,7 +240,7 @@ public class MenuJobTests : GameTest
 		string score = Value("GameTotalScore");
 		Assert.Equal(score, Value("HighScore"));
 		SimpleJSON.JSONNode board = null;
-		LeaderboardsHandler.Instance.StartCoroutine(LeaderboardCalls.QueryAllEntries("1", result => board = result));
+		LeaderboardsHandler.Instance.StartCoroutine(LeaderboardCalls.QueryUserEntries("1", result => board = result));
 		for (int i = 0; i < 300 && board == null; i++) Run("frames 1");
 		Assert.Equal(score, board["userscore"].Value);
 		// The global board holds every player's entry, not only the signed-in user's.
