@@ -81,15 +81,13 @@ public class FacebookObjectAdapter : MonoBehaviour {
 	public void PostToWall() {
 		isProcessing = true;
 
-		string title = postToWallPic;
-
 		FB.Feed( 
 		        FB.UserId,
 		        "https://apps.facebook.com/" + FB.AppId + "/?challenge_brag=" + (FB.IsLoggedIn ?  FB.UserId : "guest"),
 		        postToWallLinkName,
 		        postToWallTitle,
 		        string.Empty,
-		        title,
+		        postToWallPic,
 		        string.Empty,
 		        string.Empty,
 		        string.Empty,
@@ -105,9 +103,7 @@ public class FacebookObjectAdapter : MonoBehaviour {
 
 	public void InviteFriends() {
 		isProcessing = true;
-		string title = inviteTitle;
-		FacebookDelegate cb = new FacebookDelegate(OnAppRequestCallback);
-		FB.AppRequest(message:inviteMessage, title: title, callback: cb);
+		FB.AppRequest(message:inviteMessage, title: inviteTitle, callback: OnAppRequestCallback);
 	}
 
 	private void OnFBInitialized() {
@@ -162,8 +158,7 @@ public class FacebookObjectAdapter : MonoBehaviour {
 	
 	private void initializeFacebookUser() {
 		currentUser = new FacebookUser();
-		FacebookUser.PicDetails details;
-		details = new FacebookUser.PicDetails();
+		FacebookUser.PicDetails details = new FacebookUser.PicDetails();
 		details.width = 128;
 		details.height = 128;
 		currentUser.API_GetInitialUserDetails(FB.UserId,details,onLoginCallbackEvent,onPictureCallbackEvent,onLikeCallbackEvent);

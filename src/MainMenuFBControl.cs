@@ -9,8 +9,8 @@ public class MainMenuFBControl : MonoBehaviour {
     GameObject thankYouPrompt;
 
     private void Start() {
-        FacebookObjectAdapter.Instance.onLoginCallbackEvent = new FacebookObjectAdapter.OnLoginCallback(onLoginCallback);
-        FacebookObjectAdapter.Instance.onPictureCallbackEvent = new FacebookObjectAdapter.OnPictureCallback(onPictureCallback);
+        FacebookObjectAdapter.Instance.onLoginCallbackEvent = onLoginCallback;
+        FacebookObjectAdapter.Instance.onPictureCallbackEvent = onPictureCallback;
 
         FacebookObjectAdapter.Instance.InitializeFB();
     }
