@@ -38,7 +38,7 @@ public class ChartboostHandler : MonoBehaviour {
 	}
 
 	// Callback from interstitial closing or failing to load
-	private void InterstitialCallback(string obj)
+	private void InterstitialCallback(string location)
 	{
 		if(UIScreenManager.Instance != null) {	
 			UIScreenManager.Instance.Hide("ScreenBlocker");

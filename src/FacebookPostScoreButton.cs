@@ -26,8 +26,6 @@ public class FacebookPostScoreButton : MonoBehaviour
 
 	void OnEnable()
 	{
-		GameData gameData = GameData.Instance;
-
 		// Hides itself when Facebook is unavailable or logged out, or on the result screen when
 		// the score is 0.
 		if (FacebookGameHandler.Instance == null || FacebookGameHandler.Instance.IsLoggedIn == false ||

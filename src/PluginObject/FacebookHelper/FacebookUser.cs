@@ -113,9 +113,9 @@ namespace PluginObject.FacebookHelper {
 		private void FriendResults(FBResult result) {
 			friendIds = new List<string>();
 			
-			JSONNode TempJSON = JSON.Parse(result.Text)["friends"]["data"];
-			for (int i = 0; i < TempJSON.Count;i++){ 
-				friendIds.Add((string)TempJSON[i]["id"]);
+			JSONNode friends = JSON.Parse(result.Text)["friends"]["data"];
+			for (int i = 0; i < friends.Count;i++){ 
+				friendIds.Add(friends[i]["id"]);
 			}
 
 			Debug.Log(FriendIDsString);
