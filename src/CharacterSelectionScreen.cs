@@ -56,7 +56,7 @@ public class CharacterSelectionScreen : UIScreenManager.UIScreen {
         skinManagers = new CharacterSkinManager[objectResources.Length];
 
         for(int i =0; i<objectInstances.Length; i++) {
-            GameObject instance = (GameObject) Instantiate(objectResources[i]) as GameObject;
+            GameObject instance = (GameObject) Instantiate(objectResources[i]);
 
             int index = instance.GetComponent<CharacterSkinManager>().GetSelectionIndex();
 

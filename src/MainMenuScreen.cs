@@ -27,10 +27,10 @@ public class MainMenuScreen : UIScreenManager.UIScreen {
             facebookButton.SetActive(true);
 
         if(characterResource == null) {
-            characterResource = (GameObject) Resources.Load("Characters/" + GameData.Instance.SelectedCharacter) as GameObject;
+            characterResource = (GameObject) Resources.Load("Characters/" + GameData.Instance.SelectedCharacter);
         }
 
-        characterInstance = (GameObject) Instantiate(characterResource) as GameObject;
+        characterInstance = (GameObject) Instantiate(characterResource);
 
         characterInstance.transform.parent = characterContainer.transform;
         characterInstance.transform.localPosition = Vector3.zero;
