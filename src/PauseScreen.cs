@@ -26,7 +26,7 @@ public class PauseScreen : UIScreenManager.UIScreen {
     public void Restart() {
         GameData.Instance.AppendMilage(1);
 
-        if(GameData.Instance.Milage > 3) {
+        if(GameData.Instance.Milage > ChartboostHandler.MILAGE_THRESHOLD) {
             ChartboostHandler.showInterstitial(() => { 
                 UIScreenManager.Instance.Show("InGame");
                 GameplayManager.Instance.StateMachine.RestartGame();

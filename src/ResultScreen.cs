@@ -71,7 +71,7 @@ public class ResultScreen : UIScreenManager.UIScreen {
     }
 
     public void Restart() {
-        if(GameData.Instance.Milage > 3) {
+        if(GameData.Instance.Milage > ChartboostHandler.MILAGE_THRESHOLD) {
             ChartboostHandler.showInterstitial(() => {
                 UIScreenManager.Instance.Show("InGame");
                 GameplayManager.Instance.StateMachine.RestartGame();
