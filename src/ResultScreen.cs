@@ -45,7 +45,6 @@ public class ResultScreen : UIScreenManager.UIScreen {
 
         int sessionTotalCoins = gp.SessionCoins;
         int sessionTotalDistance = gp.SessionDistance;
-        int sessionTotalScore = gp.SessionTotalScore;
 
         Source.EventLogger.IResultEventComputer events = new Source.EventLogger.TimeEventComputer();
         events.LogEvent((int)TSManilaRush.runTimer);

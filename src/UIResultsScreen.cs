@@ -93,7 +93,6 @@ public class UIResultsScreen : UIScreen
 		
 		int coinsCollected = gm.SessionCoins;
 		int distanceTravelled = gm.SessionDistance;
-		int totalScore = gm.SessionTotalScore;
 
 		Source.EventLogger.IResultEventComputer eventcomputer = new Source.EventLogger.TimeEventComputer();
 		eventcomputer.LogEvent((int)TSManilaRush.runTimer);

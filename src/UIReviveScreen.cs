@@ -67,7 +67,6 @@ public class UIReviveScreen : UIScreen
 	void Show()
 	{
 		shown = true;
-		int heartsCount = GameData.Instance.HeartCount;
 			display.SetActive(true);
 			pieTimer.BeginCountdown(10);
 			UpdateDisplay();
