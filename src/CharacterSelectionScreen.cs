@@ -243,7 +243,7 @@ public class CharacterSelectionScreen : UIScreenManager.UIScreen {
 
     public void ButtonRight() {
         if(isCharacterSelection)
-            SelectCharacerRight();
+            SelectCharacterRight();
         else
             SelectCostumeRight();
     }
@@ -279,7 +279,7 @@ public class CharacterSelectionScreen : UIScreenManager.UIScreen {
 
         StartCoroutine(PanCamera(-1));
     }
-    void SelectCharacerRight() {
+    void SelectCharacterRight() {
         if(selectedCharacterIndex >= skinManagers.Length - 1 || isSwiping) return;
 
         StartCoroutine(PanCamera(1));

@@ -55,7 +55,7 @@ public class RunnerAbilityUseButtonCustom : UICustomManager.UICustom
     /// Sets this ability type to the given type
     /// </summary>
     /// <param name="abilityType">The type of ability this is</param>
-    private void SetAutoAbility(AbilityTypes abilityType)
+    private void SetAbilityType(AbilityTypes abilityType)
     {
         // Store ability type
         this.abilityType = abilityType;
@@ -83,7 +83,7 @@ public class RunnerAbilityUseButtonCustom : UICustomManager.UICustom
         this.abilityAction = abilityAction;
         this.cooldownDuration = cooldownDuration;
 
-        SetAutoAbility(abilityType);
+        SetAbilityType(abilityType);
 
         imageButton.isEnabled = false;
 
