@@ -189,14 +189,14 @@ public class CharacterSelectionScreen : UIScreenManager.UIScreen {
     IEnumerator PanCamera(float direction) {
         Vector3 oldPosition = swipeCamera.transform.localPosition;
         Vector3 targetPosition = swipeCamera.transform.localPosition + Vector3.right * direction;
-        float animDuration = 0f;
+        float panProgress = 0f;
 
         isSwiping = true;
         do {
-            animDuration = Mathf.Clamp(animDuration + (Time.deltaTime * 5f), 0f, 1f);
-            swipeCamera.transform.localPosition = Vector3.Slerp(oldPosition, targetPosition, (animDuration));
+            panProgress = Mathf.Clamp(panProgress + (Time.deltaTime * 5f), 0f, 1f);
+            swipeCamera.transform.localPosition = Vector3.Slerp(oldPosition, targetPosition, (panProgress));
             yield return null;
-        } while(animDuration < 1f);
+        } while(panProgress < 1f);
 
         isSwiping = false;
 

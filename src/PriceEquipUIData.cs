@@ -41,10 +41,10 @@ public class PriceEquipUIData : UIDataManager.UIData
            
             buttonMessage.gameObject.SetActive(true);
 
-            string[] result2 = value.Split("|".ToCharArray());
-            if (result2.Length>1)
+            string[] parts = value.Split("|".ToCharArray());
+            if (parts.Length>1)
             {
-                bool state = bool.Parse (result2 [0]);
+                bool state = bool.Parse (parts [0]);
 
                 if (state) 
                 {
@@ -66,7 +66,7 @@ public class PriceEquipUIData : UIDataManager.UIData
                     button.isEnabled = true;
                 }
 
-                buttonMessage.text = result2[1];
+                buttonMessage.text = parts[1];
             }
             else
             {

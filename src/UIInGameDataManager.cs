@@ -17,7 +17,7 @@ public class UIInGameDataManager
     private int multiplier;
     private float multiplierPercent;
 
-    private UIInGame uIInGameRef;
+    private UIInGame uiInGameRef;
 
     // Singleton Pattern: SINGLE_INSTANCE Pattern
     private static UIInGameDataManager SINGLE_INSTANCE;
@@ -88,11 +88,11 @@ public class UIInGameDataManager
         {
             // Unity's overloaded null check also treats a destroyed component as null. After the
             // scene holding UIInGame is unloaded, the next access repeats the scene search.
-            if (uIInGameRef == null)
+            if (uiInGameRef == null)
             {
-                uIInGameRef = (UIInGame)UIInGame.FindObjectOfType(typeof(UIInGame));
+                uiInGameRef = (UIInGame)UIInGame.FindObjectOfType(typeof(UIInGame));
             }
-            return uIInGameRef;
+            return uiInGameRef;
         }
     }
 
