@@ -14,9 +14,6 @@ public class UIDataManager : MonoBehaviour
 	Dictionary<string, string>
 		uiDataDataList = new Dictionary<string, string>()
 	;
-	List<string>
-		temp = new List<string>()
-	;
 
 	public static UIDataManager Instance
 	{

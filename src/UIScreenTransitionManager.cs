@@ -51,7 +51,6 @@ public class UIScreenTransitionManager : MonoBehaviour
     private bool isLoading;
     private bool loadingActionPerformed;
     private bool segmentPreloadDone;
-    private static Dictionary<string, int> df;    
     /// <summary>
     /// On the loading frames that follow the preload step of a play-scene load, every object in
     /// this list is destroyed and the list is cleared.
