@@ -124,7 +124,7 @@ public class CoinObstaclePopulator : AbstractSegmentObject
             //Needs manual work.
             if((coinList[0] != null) && (ObjectInstanceManager.Instance != null))
             {
-                if(((GameObject)coinList[0]).transform.parent == coinContainer)
+                if(coinList[0].transform.parent == coinContainer)
                 {
                     ObjectInstanceManager.Instance.StoreObject("POWER_UPS", coinList[0], 1);
                 }
