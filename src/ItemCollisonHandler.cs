@@ -112,7 +112,7 @@ public class ItemCollisonHandler : MonoBehaviour
     void Update() {
         if (this.target != null) {
             this.coinMovementAnim += Time.deltaTime*2;
-            transform.position = Vector3.Lerp(this.oldCoinPos, this.target.position, this.coinMovementAnim) + Vector3.up*Mathf.Sin(this.coinMovementAnim*3.1415926535f)*0.50f;
+            transform.position = Vector3.Lerp(this.oldCoinPos, this.target.position, this.coinMovementAnim) + Vector3.up*Mathf.Sin(this.coinMovementAnim*Mathf.PI)*0.50f;
         }
     }
 }
