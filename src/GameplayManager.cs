@@ -134,22 +134,22 @@ public class GameplayManager : MonoBehaviour {
 		}
 
 		Vector3 localPoint;
-		Vector3 localTf;
-		float angVar;
+		Vector3 otherOffset;
+		float contactAngle;
 		for (int i = 0; i < collision.contacts.Length; i++) {
 			localPoint = collision.contacts[i].thisCollider.transform.InverseTransformPoint(collision.contacts[i].point);
-			localTf = collision.transform.position - collision.contacts[i].thisCollider.transform.position;
-			angVar = Mathf.Abs(Mathf.Atan2(localPoint.z, localPoint.x) * Mathf.Rad2Deg);
+			otherOffset = collision.transform.position - collision.contacts[i].thisCollider.transform.position;
+			contactAngle = Mathf.Abs(Mathf.Atan2(localPoint.z, localPoint.x) * Mathf.Rad2Deg);
 			if (collision.contacts[i].otherCollider.tag == "Player") {
 				continue;
 			}
 			if (collision.contacts[i].otherCollider.tag == "Safe") {
-				if(angVar > 175f || angVar < 5f) {
+				if(contactAngle > 175f || contactAngle < 5f) {
 					if(laneRunnerController.IsChangingLane) {
 						laneRunnerController.CancelChangeLane();
 					}
 				}
-				if(localTf.y < 0f) {
+				if(otherOffset.y < 0f) {
 					laneRunnerController.StopJump();
 				}
 			}
