@@ -15,8 +15,7 @@ public class ObjectInstanceManager : AbstractObjectInstanceManager
         if (obstacleObjectInstance != null && levelObjectInstance != null)
             return;
 
-        var tempSegL = Resources.LoadAll("ObstacleLayout");
-        obstacleObjectInstance = System.Array.ConvertAll(tempSegL, item => (GameObject)item);
+        obstacleObjectInstance = System.Array.ConvertAll(Resources.LoadAll("ObstacleLayout"), item => (GameObject)item);
         for (int k = 0; k < obstacleObjectInstance.Length; k++)
         {
             AddObjectPrefab("LEVEL_SEGMENT", obstacleObjectInstance[k]);
@@ -24,8 +23,7 @@ public class ObjectInstanceManager : AbstractObjectInstanceManager
         }
 
 
-        tempSegL = Resources.LoadAll("EnvironmentLayout");
-        levelObjectInstance = System.Array.ConvertAll(tempSegL, item => (GameObject)item);
+        levelObjectInstance = System.Array.ConvertAll(Resources.LoadAll("EnvironmentLayout"), item => (GameObject)item);
         for (int k = 0; k < levelObjectInstance.Length; k++)
         {
             AddObjectPrefab("LEVEL_SEGMENT", levelObjectInstance[k]);
@@ -33,16 +31,14 @@ public class ObjectInstanceManager : AbstractObjectInstanceManager
             StoreObject("LEVEL_SEGMENT", GetObject("LEVEL_SEGMENT", levelObjectInstance[k].name), 1);
         }
 
-        var tempPowerUp = Resources.LoadAll("Pickable");
-        GameObject[] powerUpList = System.Array.ConvertAll(tempPowerUp, item => (GameObject)item);
+        GameObject[] powerUpList = System.Array.ConvertAll(Resources.LoadAll("Pickable"), item => (GameObject)item);
         for (int k = 0; k < powerUpList.Length; k++)
         {
             AddObjectPrefab("POWER_UPS", powerUpList[k]);
             StoreObject("POWER_UPS", GetObject("POWER_UPS", powerUpList[k].name), 1);
         }
 
-        var tempObs = Resources.LoadAll("Obstacle");
-        GameObject[] obsList = System.Array.ConvertAll(tempObs, item => (GameObject)item);
+        GameObject[] obsList = System.Array.ConvertAll(Resources.LoadAll("Obstacle"), item => (GameObject)item);
         for (int k = 0; k < obsList.Length; k++)
         {
             AddObjectPrefab("OBSTACLE", obsList[k]);
