@@ -176,10 +176,10 @@ public class SoundManager
     {
         musicAudioSource.pitch = pitch;
         ambientAudioSource.pitch = pitch;
-        object[] temArr = sfxAudioSourceQueue.ToArray();
-        for (int ctr = 0; ctr < temArr.Length; ctr++)
+        object[] sfxAudioSources = sfxAudioSourceQueue.ToArray();
+        for (int ctr = 0; ctr < sfxAudioSources.Length; ctr++)
         {
-            (temArr[ctr] as AudioSource).pitch = pitch;
+            (sfxAudioSources[ctr] as AudioSource).pitch = pitch;
         }
         currentPitch = pitch;
     }
