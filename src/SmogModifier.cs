@@ -10,7 +10,7 @@ public class SmogModifier : MonoBehaviour, IPropertyModifier {
 	private Color smogColor;
 
 	private float smogDurationUpdate;
-	private float oldFogStart;
+	private float oldFogEndDistance;
 	private Color oldFogColor;
 
 	[SerializeField]
@@ -19,7 +19,7 @@ public class SmogModifier : MonoBehaviour, IPropertyModifier {
 	private float smogAnimationDuration = 3f;
 
 	private void Awake() {
-		oldFogStart = RenderSettings.fogEndDistance;
+		oldFogEndDistance = RenderSettings.fogEndDistance;
 		oldFogColor = RenderSettings.fogColor;
 	}
 
@@ -54,38 +54,38 @@ public class SmogModifier : MonoBehaviour, IPropertyModifier {
 
 	private IEnumerator EnableFog() {
 		float duration = smogAnimationDuration;
-		float fogStartDistance;
+		float fogEndDistance;
 
 		do {
 			duration = Mathf.Clamp(duration - Time.deltaTime, 0f, smogAnimationDuration);
 
-			fogStartDistance = Mathf.Lerp(nearFogDistance, oldFogStart, duration/smogAnimationDuration);
+			fogEndDistance = Mathf.Lerp(nearFogDistance, oldFogEndDistance, duration/smogAnimationDuration);
 			Color fogColor = Color.Lerp(smogColor, oldFogColor, duration/smogAnimationDuration);
 
-			RenderSettings.fogEndDistance = fogStartDistance;
+			RenderSettings.fogEndDistance = fogEndDistance;
 			RenderSettings.fogColor = fogColor;
 			
 			yield return null;
-		} while(fogStartDistance > nearFogDistance);
+		} while(fogEndDistance > nearFogDistance);
 	}
 
 	private IEnumerator DisableFog() {
 		float duration = 0f;
 		Color fogColor = RenderSettings.fogColor;
-		float fogStartDistance;
+		float fogEndDistance;
 		
 		do {
 			duration = Mathf.Clamp(duration + Time.deltaTime, 0f, smogAnimationDuration);
 			
-			fogStartDistance = Mathf.Lerp(nearFogDistance, oldFogStart, duration/smogAnimationDuration);
-			RenderSettings.fogEndDistance = fogStartDistance;
+			fogEndDistance = Mathf.Lerp(nearFogDistance, oldFogEndDistance, duration/smogAnimationDuration);
+			RenderSettings.fogEndDistance = fogEndDistance;
 			RenderSettings.fogColor = Color.Lerp(fogColor, oldFogColor, duration/smogAnimationDuration);
 			
 			yield return null;
-		} while(fogStartDistance < oldFogStart);
+		} while(fogEndDistance < oldFogEndDistance);
 		
 		RenderSettings.fogColor = oldFogColor;
-		RenderSettings.fogEndDistance = oldFogStart;
+		RenderSettings.fogEndDistance = oldFogEndDistance;
 	}
 	#endregion
 }
