@@ -92,17 +92,17 @@ public abstract class AbstractObjectInstanceManager : MonoBehaviour
 
 		if (!storedInstancedObjects.ContainsKey(objectType))
 		{
-			List<GameObject> qGobj = new List<GameObject>();
-			qGobj.Add(instancedObject);
+			List<GameObject> storedObjectList = new List<GameObject>();
+			storedObjectList.Add(instancedObject);
 			storedInstancedObjects.Add(objectType,
 			                           new Dictionary<string, List<GameObject>>()
-			                           { {instancedObject.name, qGobj} });
+			                           { {instancedObject.name, storedObjectList} });
 		}
 		else if (!storedInstancedObjects[objectType].ContainsKey(instancedObject.name))
 		{
-			List<GameObject> qGobj = new List<GameObject>();
-			qGobj.Add( instancedObject );
-			storedInstancedObjects[objectType].Add( instancedObject.name, qGobj );
+			List<GameObject> storedObjectList = new List<GameObject>();
+			storedObjectList.Add( instancedObject );
+			storedInstancedObjects[objectType].Add( instancedObject.name, storedObjectList );
 		}
 		else
 		{
