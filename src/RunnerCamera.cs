@@ -62,9 +62,9 @@ public class RunnerCamera : MonoBehaviour {
 		Vector3 pointDifferance = localPoint - transform.localPosition;
 		movementDuration = Mathf.Clamp (movementDuration, float.Epsilon, float.MaxValue);
 		float speed = Mathf.Clamp (1/movementDuration * pointDifferance.sqrMagnitude,minMovementSpeed,float.MaxValue) * Time.deltaTime;
-		float dis = pointDifferance.magnitude;
+		float distance = pointDifferance.magnitude;
 		pointDifferance = pointDifferance.normalized;
-		pointDifferance *= Mathf.Min(speed,dis);
+		pointDifferance *= Mathf.Min(speed,distance);
 		transform.localPosition += pointDifferance;
 	}
 }
