@@ -51,8 +51,7 @@ public class LineRunner : MonoBehaviour {
     {
         // Each frame turns the fraction Time.deltaTime of the way toward the target, about 1.7% at
         // 60 fps, so turns are eased rather than snapped.
-        Quaternion toOrientation = Quaternion.Lerp(transform.rotation, linePathAgent.Orientation, Time.deltaTime);
-        transform.rotation = toOrientation;
+        transform.rotation = Quaternion.Lerp(transform.rotation, linePathAgent.Orientation, Time.deltaTime);
 
         // Rotation is eased before the agent moves, so the target orientation comes from the
         // segment index the agent held at the start of the frame.
