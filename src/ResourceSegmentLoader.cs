@@ -7,8 +7,7 @@ public class ResourceSegmentLoader : AbstractSegmentLoader {
 	public override void LoadSegments(Action<GameObject[]> retFunction) {
 		base.LoadSegments(retFunction);
 		
-		var loaded = Resources.LoadAll(resourcePath);
-		GameObject[] resourcesFound = Array.ConvertAll(loaded, item => (GameObject)item);
+		GameObject[] resourcesFound = Array.ConvertAll(Resources.LoadAll(resourcePath), item => (GameObject)item);
 		
 		LoadSegmentComplete(resourcesFound);
 	}
