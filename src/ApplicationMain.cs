@@ -66,7 +66,7 @@ public class ApplicationMain : MonoBehaviour
             return;
         VfxManager.GetInstance().HideAllCoinVfx();
         VfxManager.GetInstance().HideAllPowerUpVfx();
-		if (GameData.Instance.Milage > 3 && !Instance.hasAction) {
+		if (GameData.Instance.Milage > ChartboostHandler.MILAGE_THRESHOLD && !Instance.hasAction) {
 			ChartboostHandler.showInterstitial (() => {
 				UIScreenManager.Instance.Show("MainMenu");
 				Destroy(gameplayManagerInstance);
