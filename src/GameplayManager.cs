@@ -29,7 +29,7 @@ public class GameplayManager : MonoBehaviour {
 	
 	public static GameplayManager Instance { get { return _instance; } }
 	public GameplayStateMachine StateMachine { get { return stateMachine; } }
-	public int SessionCoins { get { return scoreSystem.FishCollected; } }
+	public int SessionCoins { get { return scoreSystem.CoinsCollected; } }
 	public int SessionDistance { get { return (int) scoreSystem.DistanceTravelled; } }
 	public int SessionTotalScore { get { return scoreSystem.TotalScore; } }
 	public bool IsRestart { get; private set; }
@@ -52,7 +52,7 @@ public class GameplayManager : MonoBehaviour {
 		environmentManager.SetParentGameObject(gameObject);
 
 		scoreSystem = new ScoreSystem(new int[]{ 0, 40, 60, 80, 100, 120, 140, 160, 180, 200, 0 }, 0.03f, 1);
-		scoreSystem.SetFishDividen(3);
+		scoreSystem.SetCoinDivisor(3);
 
 		sharedObjectInstance.AddObjectInstance("ObstacleManager", obstacleManager);
 		sharedObjectInstance.AddObjectInstance("EnvironmentManager", environmentManager);
@@ -192,14 +192,14 @@ public class GameplayManager : MonoBehaviour {
 		if(itemTag == "Coin") {
 			var amount = laneRunnerController.IsDoubleScore ? 6 : 3;
 			GameData.Instance.AddCoins(amount);
-			if(scoreSystem.TickFishCollected(amount)) {
+			if(scoreSystem.TickCoinsCollected(amount)) {
 				UICustomManager.Instance.Get<RunnerMultiplierCustom>().PlayEmphasisAnimation();
 				SoundManager.GetInstance().PlayMultiplierUp();
 			}
 			else {
 				SoundManager.GetInstance().PlayPickUpCoins();
 			}
-			UICustomManager.Instance.Get<RunnerDistanceCoinsCustom>().SetCoinCount(scoreSystem.FishCollected);
+			UICustomManager.Instance.Get<RunnerDistanceCoinsCustom>().SetCoinCount(scoreSystem.CoinsCollected);
 			UICustomManager.Instance.Get<RunnerMultiplierCustom>().SetMultiplier(scoreSystem.Multiplier);
 		}
 		else if(itemTag == "EnergyDrink") {

@@ -1,9 +1,9 @@
 using UnityEngine;
 
 public class ScoreSystem {
-	public int FishCollected { get; private set; }
+	public int CoinsCollected { get; private set; }
 	public float DistanceTravelled { get; private set; }
-	public int Points{get{return Mathf.CeilToInt(FishCollected*0.1f);}}
+	public int Points{get{return Mathf.CeilToInt(CoinsCollected*0.1f);}}
 	public int TotalScore{get{return Mathf.CeilToInt(_totalScore);}}
 	public int Multiplier {get; private set;}
 	public float MultiplierPercentage {get; private set;}
@@ -13,7 +13,7 @@ public class ScoreSystem {
     private float waitToDecrement;
 
 	private float _totalScore = 0;
-    private float fishDividen = 1;
+    private float coinDivisor = 1;
 
 	private float percentageIncrement;
 	private float decrementDuration;
@@ -27,7 +27,7 @@ public class ScoreSystem {
 
 	public void ResetData() {
 		_totalScore = 0;
-		FishCollected = 0;
+		CoinsCollected = 0;
 		DistanceTravelled = 0;
 		
 		Multiplier = 1;
@@ -37,9 +37,9 @@ public class ScoreSystem {
 		decrementDuration = this.waitToDecrement;
 	}
 
-    public void SetFishDividen(float dividen)
+    public void SetCoinDivisor(float divisor)
     {
-        this.fishDividen = dividen;
+        this.coinDivisor = divisor;
     }
 
     public void TickMovement(float speed) {
@@ -79,14 +79,14 @@ public class ScoreSystem {
 	}
 
 	//Standard Collection
-	public bool TickFishCollected(int quantity) {
+	public bool TickCoinsCollected(int quantity) {
 		decrementDuration = this.waitToDecrement;
-		FishCollected += quantity;
-        _totalScore += Mathf.CeilToInt(quantity / fishDividen) * Multiplier;
-        return TickMultiplierPercentage(Mathf.CeilToInt(quantity / fishDividen));
+		CoinsCollected += quantity;
+        _totalScore += Mathf.CeilToInt(quantity / coinDivisor) * Multiplier;
+        return TickMultiplierPercentage(Mathf.CeilToInt(quantity / coinDivisor));
 	}
 	
-	//Fish Point Timing - Decrease if waitToDecrement limit is reached and fish is not collected
+	//Coin Point Timing - Decrease if waitToDecrement limit is reached and no coin is collected
 	public void SetPercentDecrement(float percentageDecrement) {
 		this.percentageDecrement = percentageDecrement;
 	}

@@ -25,7 +25,7 @@ public class RuleTestsPaths : GameTest
 	public void PercentageWaitsBeforeItDrainsAndEachCatchRestartsTheWait()
 	{
 		var score = new ScoreSystem(new[] { 0, 4, 8 }, 0.5f, 1f);
-		score.TickFishCollected(2);
+		score.TickCoinsCollected(2);
 		Assert.Equal(0.5f, score.MultiplierPercentage, 3);
 		Engine.Tick(0.5f);
 		score.TickDecrementPercentage();
@@ -36,7 +36,7 @@ public class RuleTestsPaths : GameTest
 		score.TickDecrementPercentage();
 		score.TickDecrementPercentage();
 		Assert.Equal(0f, score.MultiplierPercentage, 3);
-		score.TickFishCollected(1);
+		score.TickCoinsCollected(1);
 		score.TickDecrementPercentage();
 		score.TickDecrementPercentage();
 		Assert.Equal(0.25f, score.MultiplierPercentage, 3);
@@ -44,20 +44,20 @@ public class RuleTestsPaths : GameTest
 	}
 
 	[Fact]
-	public void FishDividendRoundsEachCatchUpForScoreAndGaugeButCountsEveryFish()
+	public void CoinDivisorRoundsEachCatchUpForScoreAndGaugeButCountsEveryCoin()
 	{
 		var score = new ScoreSystem(new[] { 0, 2, 4 }, 0.5f, 1f);
-		score.SetFishDividen(3);
-		Assert.False(score.TickFishCollected(1));
-		Assert.True(score.TickFishCollected(4));
-		Assert.Equal(5, score.FishCollected);
+		score.SetCoinDivisor(3);
+		Assert.False(score.TickCoinsCollected(1));
+		Assert.True(score.TickCoinsCollected(4));
+		Assert.Equal(5, score.CoinsCollected);
 		Assert.Equal(1 + 2, score.TotalScore);
 		Engine.Tick(0.5f);
 		score.TickMovement(4f);
 		Assert.Equal(2f, score.DistanceTravelled, 3);
 		Assert.Equal(3 + 2 * 2, score.TotalScore);
 		score.ResetData();
-		Assert.Equal(new object[] { 0, 0, 1, 0f }, new object[] { score.FishCollected, score.TotalScore, score.Multiplier, score.MultiplierPercentage });
+		Assert.Equal(new object[] { 0, 0, 1, 0f }, new object[] { score.CoinsCollected, score.TotalScore, score.Multiplier, score.MultiplierPercentage });
 	}
 
 	[Fact]

@@ -7,11 +7,11 @@ public class ScoreSystemTests
 	public void MultiplierRisesAtItsThresholdsAndStopsAtTheLast()
 	{
 		var score = new ScoreSystem(new[] { 0, 2, 4 }, 0.5f, 1f);
-		Assert.False(score.TickFishCollected(1));
-		Assert.True(score.TickFishCollected(1));
+		Assert.False(score.TickCoinsCollected(1));
+		Assert.True(score.TickCoinsCollected(1));
 		Assert.Equal(2, score.Multiplier);
-		Assert.False(score.TickFishCollected(3));
-		Assert.False(score.TickFishCollected(1));
+		Assert.False(score.TickCoinsCollected(3));
+		Assert.False(score.TickCoinsCollected(1));
 		Assert.Equal(2, score.Multiplier);
 		Assert.Equal(1 + 1 + 3 * 2 + 1 * 2, score.TotalScore);
 	}
