@@ -241,13 +241,14 @@ public class MenuJobTests : GameTest
 		Assert.Equal(score, Value("HighScore"));
 		SimpleJSON.JSONNode board = null;
 		LeaderboardsHandler.Instance.StartCoroutine(LeaderboardCalls.QueryUserEntries("1", result => board = result));
-		for (int i = 0; i < 300 && board == null; i++) { Run("frames 1"); System.Threading.Thread.Sleep(10); }
+		for (int i = 0; i < 300 && board == null; i++) Run("frames 1");
 		Assert.Equal(score, board["userscore"].Value);
 		// The global board holds every player's entry, not only the signed-in user's.
 		var other = new WWW("http://leaderboard.example/ManilaRush/leaderboards/postlb.php?leaderboard_id=1&facebook_id=1000000000009&score=7");
-		for (int i = 0; i < 300 && !other.isDone; i++) { Run("frames 1"); System.Threading.Thread.Sleep(10); }
+		// No coroutine waits on this request, so it is given real time, not frames.
+		for (int i = 0; i < 300 && !other.isDone; i++) System.Threading.Thread.Sleep(10);
 		LeaderboardsHandler.Instance.UpdateLeaderboardsData();
-		for (int i = 0; i < 300 && !LeaderboardsHandler.Instance.IsNeedRefresh("Global"); i++) { Run("frames 1"); System.Threading.Thread.Sleep(10); }
+		for (int i = 0; i < 300 && !LeaderboardsHandler.Instance.IsNeedRefresh("Global"); i++) Run("frames 1");
 		Assert.Contains("1000000000009|7", LeaderboardsHandler.Instance.GetLeaderboardsData("Global"));
 
 		Run("tap Result MainMenu\nframes 5\ntap FacebookGameHandler Login");
